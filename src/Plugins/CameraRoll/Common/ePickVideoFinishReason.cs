@@ -1,0 +1,9 @@
+namespace VoxelBusters.NativePlugins
+{
+		public enum ePickVideoFinishReason
+		{
+				SELECTED	=	0,
+				CANCELLED,
+				FAILED
+		}
+}

@@ -1,0 +1,7 @@
+namespace VoxelBusters.NativePlugins
+{
+		public enum eShareResult
+		{
+				CLOSED,
+		}
+}

@@ -1,0 +1,8 @@
+namespace VoxelBusters.NativePlugins
+{
+		public enum eToastMessageLength
+		{
+				SHORT	= 0,
+				LONG	
+		}
+}

@@ -1,0 +1,9 @@
+namespace VoxelBusters.NativePlugins.Internal
+{
+		public enum eSocialServiceType
+		{
+				TWITTER		=	0,
+				FB,
+				ALL,
+		}
+}

@@ -1,0 +1,8 @@
+namespace VoxelBusters.NativePlugins
+{
+		public enum eTwitterComposerResult
+		{
+				CANCELLED	=	0,
+				DONE,		
+		}
+}

@@ -1,0 +1,9 @@
+namespace VoxelBusters.NativePlugins
+{
+		public enum eWebviewControlType
+		{
+				NO_CONTROLS,
+				CLOSE_BUTTON,
+				TOOLBAR
+		}
+}
