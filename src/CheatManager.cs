@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using TouchScript.Gestures;
 
 public class CheatManager : MonoBehaviour {
 

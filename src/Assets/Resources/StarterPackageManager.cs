@@ -198,13 +198,16 @@ public class StarterPackageManager : MonoBehaviour {
         updatePackages();
     }
 
-    public void checkBack() {
+    public bool checkBack() {
         if (isPressed_back) {
             if (goPopupAskPackage.activeSelf)
                 hideAskPackage();
             else if (goPopupShowPackages.activeSelf)
                 closePackagesPopup();
+            else return false;
+            return true;
         }
+        return false;
     }
 
     private void updateTitleButtons() {

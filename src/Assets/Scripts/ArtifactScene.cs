@@ -139,7 +139,7 @@ public class ArtifactScene : MonoBehaviour
 		}
 		GameTip.instance.show(GameTip.GAMETIP.artifactScene);
 		checkInput();
-		if( isPressed_back && GM.getFocusedUI() == GameManager.FOCUSEDUI.none )
+		if( isPressed_back && GM.getFocusedUI() == GameManager.UI_FOCUS.none )
 		{
 			onBack();
 		}

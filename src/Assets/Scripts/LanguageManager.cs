@@ -610,7 +610,14 @@ public class LanguageManager : MonoBehaviour
 		teamEditScene_todaysCard,
 		teamEditScene_allHeroes,
 
-		dailyBonus_failed
+		dailyBonus_failed,
+		intro_begin = intro_script_0, skill_melee = skillName_heal, skill_00 = skillName_heal, _armorUp = skillName_heal,
+		hero_name_0 = className_newbie, _hero = className_newbie, hPet_name0 = className_newbie, ending_lily = epilogue_script_newbie, monster_name0 = monsterName_beastFlower,
+		artifacts_names = artifact_apostlesSword, resultScene_artifactName = artifact_apostlesSword, _artKnockback = artifact_apostlesSword,
+		artifacts_data = artifact_detail_apostlesSword, resultScene_artifactDesc = artifact_detail_apostlesSword, _artKnockback_desc = artifact_detail_apostlesSword,
+		heroScene_summonScroll = heroScene_unsummonedHero, heroScene_summonScrolls = heroScene_unsummonedHero_plurality,
+		package_1_items = package_detail_1, package_2_items = package_detail_2, package_3_items = package_detail_3,
+		resultScene_tip_nomal_0 = resultScene_tip_watchAds, resultScene_tip_nomal_1 = resultScene_tip_diaForBounty
 	}
 
 	private string[][] texts = new string[][]

@@ -28,7 +28,7 @@ public class SimpleFloatingTextManager : MonoBehaviour
 	}
 
 
-	public void showSimpleFloatingText(string _text, float _x, float _y, int _color, bool _isCritical)
+	public void showSimpleFloatingText(string _text, float _x, float _y, int _color, bool _isCritical = false)
 	{
 		simpleFloatingTexts[simpleFloatingTextId].show(_text, _x, _y, _color, _isCritical);
 		simpleFloatingTexts[simpleFloatingTextId].transform.SetAsLastSibling();

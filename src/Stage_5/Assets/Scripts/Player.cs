@@ -155,7 +155,7 @@ public class Player : MonoBehaviour
         colosseum,
         raid,
 
-        none
+        none, challenge = classic
     }
 
     private enum ATTACK_TYPE
@@ -2810,7 +2810,7 @@ public class Player : MonoBehaviour
         evadeTimer = 0;
         hitTimer = fastSlowDelay;
 
-        ParticleManager.PARTICLE particle = (hp > 0) ? ParticleManager.PARTICLE.hit : ParticleManager.PARTICLE.hit_dead;
+        ParticleManager.PARTICLE particle = (hp > 0) ? ParticleManager.PARTICLE.hit : ParticleManager.PARTICLE.die;
         PM.emit(textPosX, textPosY, particle);
 
         GM.cameraShake((hp > 0) ? GameManager.SHAKE.weak : GameManager.SHAKE.death);
