@@ -22,12 +22,79 @@ public static class Scene
 		{ "IntroScene.letters", 1 },
 		{ "HeroScene.goDailyBonusPassed", 28 },
 		{ "NpManager.achievementIDs", 10 },
+		{ "UpgradeScene.btnItems", 4 }, { "UpgradeScene.itemRates", 4 },
+		{ "TeamEditScene.imgTodaysHeroes", 3 }, { "TeamEditScene.txtPopupCooltime_levels", 3 }, { "TeamEditScene.txtPopupCooltime_times", 3 },
+		{ "TeamEditScene.imgPopupCooltime_thumnails", 3 }, { "TeamEditScene.goPopupCooltime_todaysHeroes", 3 }, { "TeamEditScene.btnDropArtifacts", 17 },
+		{ "ResultScene.btnItems", 3 }, { "ResultScene.bgItems", 3 }, { "ResultScene.btnDropItems", 17 },
+		{ "Player.teamIcons", 5 }, { "Player.battleTeam_0_cooltimeGauage", 2 }, { "Player.battleTeam_1_cooltimeGauage", 2 }, { "Player.battleTeam_cooltimeBg", 4 },
+		{ "ParticleManager.particles", Enum.GetNames(typeof(ParticleManager.PARTICLE)).Length - 1 },
+		{ "ParticleManager.playerFXs", Enum.GetNames(typeof(ParticleManager.PLAYER_FX)).Length - 1 },
+		{ "ParticleManager.monsterFXs", 8 },
+		{ "StarterPackageManager.goStarterPackages", 3 }, { "StarterPackageManager.txtStarterPackages", 3 }, { "StarterPackageManager.txtTimers", 3 },
+		{ "StarterPackageManager.imgPopupAskPackage_cuts", 3 }, { "StarterPackageManager.goPopupShowPackages_prices", 3 },
+		{ "StarterPackageManager.txtPopupShowPackages_timers", 3 }, { "StarterPackageManager.btnItems", 3 }, { "StarterPackageManager.bgItems", 3 },
+		{ "StarterPackageManager.btnDropItems", 17 },
+	};
+
+	/// <summary>The children the scripts find by name under the objects of a field (Class.field: name:Type ...);
+	/// a name starting with ../ goes beside the object, which then gets a frame of its own.</summary>
+	static readonly Dictionary<string, string[]> namedChildren = new Dictionary<string, string[]>
+	{
+		{ "HeroScene.btnArtifact", new[] { "Text:Text", "Text_sub:Text" } },
+		{ "UpgradeScene.btnBattle", new[] { "Text:Text", "Text_sub:Text" } },
+		{ "ResultScene.btnItems", new[] { "bg:Image", "Image:RawImage" } },
+		{ "ResultScene.btnDropItems", new[] { "Image:RawImage" } },
+		{ "ResultScene.goWaitPopup", new[] { "btnSkip:" } },
+		{ "StarterPackageManager.btnItems", new[] { "bg:Image", "Image:RawImage" } },
+		{ "StarterPackageManager.btnDropItems", new[] { "Image:RawImage" } },
+		{ "TeamEditScene.btnDropArtifacts", new[] { "Image:RawImage" } },
+		{ "TeamEditScene.imgTodaysHeroes", new[] { "../nt_level:Text" } },
 	};
 
 	/// <summary>Where the blank objects of a field go when not under their owner: Class.fieldPrefix, path.</summary>
 	static readonly List<KeyValuePair<string, string>> placements = new List<KeyValuePair<string, string>>
 	{
+		place("StarterPackageManager.goStarterPackages", "gameManager/GameManager/goTitle"),
+		place("StarterPackageManager.txtStarterPackages", "gameManager/GameManager/goTitle/goStarterPackages_{i}"),
+		place("StarterPackageManager.txtTimers", "gameManager/GameManager/goTitle/goStarterPackages_{i}"),
+		place("LanguageManager.ui_intro_", "Canvas/IntroScene"),
+		place("LanguageManager.ui_logo_", "gameManager/GameManager/goTitle"),
+		place("LanguageManager.ui_hero_", "Canvas/HeroScene"),
+		place("LanguageManager.ui_artifact_", "Canvas/ArtifactScene"),
+		place("LanguageManager.ui_upgrade_", "Canvas/UpgradeScene"),
+		place("LanguageManager.ui_battle_", "gameManager/GameManager/goBattle"),
+		place("LanguageManager.ui_result_popup_", "Canvas/ResultScene/goWaitPopup"),
+		place("LanguageManager.ui_result_", "Canvas/ResultScene"),
+		place("LanguageManager.fx_victory", "gameManager/GameManager/fxVictory"),
+		place("LanguageManager.fx_overkill", "gameManager/GameManager/fxOverkill"),
+		place("LanguageManager.fx_chance", "gameManager/GameManager/fxChance"),
+		place("LanguageManager.fx_rage", "gameManager/GameManager/fxRage"),
+		place("LanguageManager.tutorial_", "gameManager/GameManager/goTutorial"),
+		place("LanguageManager.popup_notEnoughDia", "gameManager/GameManager/notEnoughDiaPopup"),
+		place("LanguageManager.ui_popup_payDia_", "gameManager/GameManager/goDiaPayPopup"),
+		place("LanguageManager.popup_shop_", "gameManager/GameManager/goShopPopup/items"),
+		place("LanguageManager.priceTexts", "gameManager/GameManager/goShopPopup"),
+		place("LanguageManager.caution_noServerStore", "gameManager/GameManager/goShopPopup"),
+		place("LanguageManager.popup_adAsk_", "Canvas/UpgradeScene/popupAdAsk"),
+		place("LanguageManager.popup_option_", "gameManager/GameManager/goPausePopup"),
+		place("LanguageManager.popup_dailyBonus_", "Canvas/HeroScene/goDailyBonus"),
+		place("LanguageManager.popup_todaysHeroes_", "Canvas/TeamEditScene/popupTodaysHeroes"),
+		place("LanguageManager.teamEditScene_", "Canvas/TeamEditScene"),
+		place("LanguageManager.popup_payForCooltime_", "Canvas/TeamEditScene/popupCooltime"),
+		place("LanguageManager.popup_raid_drop_", "Canvas/TeamEditScene/popupDropArtifact"),
+		place("LanguageManager.", "managers/LanguageManager/unused"),
+		place("GameManager.txtMessagePopup", "gameManager/GameManager/goMessagePopup"),
+		place("GameManager.txtPopupAB_", "gameManager/GameManager/goPopupAB"),
+		place("GameManager.txtDiaPay_", "gameManager/GameManager/goDiaPayPopup"),
+		place("GameManager.txtTutorial", "gameManager/GameManager/goTutorial"),
+		place("GameManager.txtOption", "gameManager/GameManager/goPausePopup"),
+		place("GameManager.txtFxBounty", "gameManager/GameManager/fxVictory"),
 	};
+
+	/// <summary>Objects the scene holds inactive: texts that no screen of this build shows.</summary>
+	static readonly string[] inactive = { "managers/LanguageManager/unused" };
+
+	static KeyValuePair<string, string> place(string _key, string _path) { return new KeyValuePair<string, string>(_key, _path); }
 
 	static readonly Type[] screens = { typeof(IntroScene), typeof(HeroScene), typeof(ArtifactScene), typeof(UpgradeScene), typeof(TeamEditScene), typeof(ResultScene), typeof(EpilogueScene), typeof(CreditsScene) };
 	static readonly Type[] battle = { typeof(GameManager), typeof(Player), typeof(Monster), typeof(ParticleManager), typeof(FloatingTextManager) };
@@ -41,6 +108,11 @@ public static class Scene
 	public static void build()
 	{
 		Engine.reset();
+		// Unity's destroyed objects compare equal to null: the scripts' cached instances of an old scene are gone.
+		foreach (var t in typeof(GameManager).Assembly.GetTypes())
+			foreach (var f in t.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(UnityEngine.Object).IsAssignableFrom(f.FieldType) && !f.IsLiteral && !f.IsInitOnly && !t.ContainsGenericParameters)
+					f.SetValue(null, null);
 		Engine.loading = true;
 		instances = new Dictionary<Type, MonoBehaviour>();
 		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : 2;
@@ -57,6 +129,8 @@ public static class Scene
 			add(managerRoot, t);
 		roots = new Dictionary<string, GameObject> { { "Canvas", canvas }, { "gameManager", gameManager }, { "managers", managerRoot } };
 		((LanguageManager)instances[typeof(LanguageManager)]).language = LanguageManager.LANGUAGE.none;
+		instances[typeof(Player)].gameObject.AddComponent<Animator>();
+		instances[typeof(Monster)].gameObject.AddComponent<Animator>();
 		pool(instances[typeof(SimpleFloatingTextManager)].gameObject, 10);
 		pool(instances[typeof(FloatingTextManager)].gameObject, 10);
 
@@ -77,6 +151,13 @@ public static class Scene
 
 		foreach (var mb in instances.Values.ToArray())
 			fill(mb, 0);
+		var sound = (SoundManager)instances[typeof(SoundManager)];
+		for (int i = 0; i < sound.bgmClips.Length; i++)
+			sound.bgmClips[i].name = ((SoundManager.BGM)i).ToString();
+		for (int i = 0; i < sound.sfxClips.Length; i++)
+			sound.sfxClips[i].name = ((SoundManager.SFX)i).ToString();
+		foreach (var p in inactive)
+			path(p).gameObject.SetActive(false);
 		Engine.wake();
 	}
 
@@ -137,14 +218,14 @@ public static class Scene
 			if (type.IsArray && (typeof(UnityEngine.Object).IsAssignableFrom(type.GetElementType()) || type.GetElementType() == typeof(string)))
 			{
 				int n;
-				if (!arrayLengths.TryGetValue(key, out n) && !arrayLengths.TryGetValue(f.Name, out n))
+				if (!arrayLengths.TryGetValue(key, out n))
 				{
 					Console.Error.WriteLine("[host] no length for " + key);
 					continue;
 				}
 				var arr = Array.CreateInstance(type.GetElementType(), n);
 				for (int i = 0; i < n; i++)
-					arr.SetValue(blank(_mb, f.Name + "_" + i, type.GetElementType(), key, _depth), i);
+					arr.SetValue(blank(_mb, f.Name + "_" + i, type.GetElementType(), key, _depth, i), i);
 				f.SetValue(_mb, arr);
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
@@ -152,26 +233,49 @@ public static class Scene
 		}
 	}
 
-	static object blank(MonoBehaviour _owner, string _name, Type _type, string _key, int _depth)
+	static object blank(MonoBehaviour _owner, string _name, Type _type, string _key, int _depth, int _index = 0)
 	{
 		if (_type == typeof(string))
 			return _name;
 		if (!typeof(Component).IsAssignableFrom(_type) && _type != typeof(GameObject))
-			return Activator.CreateInstance(_type).also(o => ((UnityEngine.Object)o).name = _name);
+			return ((UnityEngine.Object)Activator.CreateInstance(_type)).also(o => o.name = _name);
 		MonoBehaviour existing;
 		if (instances.TryGetValue(_type, out existing))
 			return existing;
-		var go = new GameObject(_name);
-		var parent = placements.FirstOrDefault(p => _key.StartsWith(p.Key)).Value;
-		go.transform.SetParent(parent != null ? path(parent) : _owner.transform);
+		var placement = placements.FirstOrDefault(p => _key.StartsWith(p.Key)).Value;
+		var popup = placement == null ? popupOf(_owner.GetType(), _key.Split('.')[1]) : null;
+		var parent = placement != null ? path(placement.Replace("{i}", _index.ToString())) : popup != null ? path(pathOf(_owner.transform) + "/" + popup) : _owner.transform;
+		string[] names;
+		namedChildren.TryGetValue(_key, out names);
+		if (names != null && names.Any(n => n.StartsWith("../")))
+			parent = child(parent.gameObject, _name + "_frame").transform;
+		var go = parent.Find(_name)?.gameObject ?? child(parent.gameObject, _name);
+		foreach (var n in names ?? new string[0])
+		{
+			var parts = n.Replace("../", "").Split(':');
+			child(n.StartsWith("../") ? parent.gameObject : go, parts[0], parts[1] == "" ? new Type[0] : new[] { typeof(Text).Assembly.GetType("UnityEngine.UI." + parts[1]) });
+		}
 		if (_type == typeof(GameObject))
 			return go;
 		if (typeof(Transform).IsAssignableFrom(_type))
 			return go.transform;
-		var c = go.AddComponent(_type);
+		var c = go.GetComponent(_type) ?? go.AddComponent(_type);
 		if (c is MonoBehaviour && _depth < 3)
 			fill((MonoBehaviour)c, _depth + 1);
 		return c;
+	}
+
+	/// <summary>The popup field (popupX, goPopupX) of the same class that a field named ...PopupX... belongs in.</summary>
+	static string popupOf(Type _owner, string _field)
+	{
+		int i = _field.IndexOf("opup");
+		if (i < 0)
+			return null;
+		string stem = _field.Substring(i + 4);
+		return serialized(_owner).Select(f => f.Name)
+			.Where(n => n != _field && (n.StartsWith("popup") || n.StartsWith("goPopup")) && n.Length > n.IndexOf("opup") + 4)
+			.Where(n => stem.StartsWith(n.Substring(n.IndexOf("opup") + 4)))
+			.OrderByDescending(n => n.Length).FirstOrDefault();
 	}
 
 	static T also<T>(this T _o, Action<T> _a) { _a(_o); return _o; }
@@ -179,7 +283,7 @@ public static class Scene
 	static Transform path(string _path)
 	{
 		var parts = _path.Split('/');
-		var t = roots[parts[0]].transform;
+		var t = roots.ContainsKey(parts[0]) ? roots[parts[0]].transform : prefabs.transform;
 		foreach (var p in parts.Skip(1))
 			t = t.Find(p) ?? child(t.gameObject, p).transform;
 		return t;
