@@ -203,7 +203,7 @@ public static class Scene
 	{
 		for (var t = _type; t != typeof(MonoBehaviour) && t != null; t = t.BaseType)
 			foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.IsNotSerialized && !f.IsDefined(typeof(HideInInspector)))
+				if ((f.IsPublic || f.IsDefined(typeof(SerializeField))) && !f.Attributes.HasFlag(FieldAttributes.NotSerialized) && !f.IsDefined(typeof(HideInInspector)))
 					yield return f;
 	}
 

@@ -506,8 +506,8 @@ public class Language_7_Spanish{
 		"Cancelar",
 		"- Esperando los Resultados -",
 		"Cancelar",
-		"Conseguido 0.000 gemas",
-		"Conseguido 0.000 Corazones",
+		"Conseguido {1} gemas",
+		"Conseguido {1} Corazones",
 		"Anuncio Eliminado",
 		"¿¿¿Héroe{1} Desbloqueado.",
 		
