@@ -210,7 +210,10 @@ namespace UnityEngine
 				child.gameObject.cloneTree(t, _map);
 			foreach (var c in copy.components)
 				if (c is MonoBehaviour)
-					Engine.register((MonoBehaviour)c);
+				{
+					((MonoBehaviour)c).awoken = ((MonoBehaviour)c).started = false;
+					Engine.register((MonoBehaviour)c, false);
+				}
 			return copy;
 		}
 	}
