@@ -15,7 +15,7 @@ public static class Scene
 	static readonly Dictionary<string, int> arrayLengths = new Dictionary<string, int>
 	{
 		{ "LanguageManager.fonts", 12 },
-		{ "LanguageManager.priceTexts", 15 },
+		{ "LanguageManager.priceTexts", 12 },
 		{ "SoundManager.bgmClips", Enum.GetNames(typeof(SoundManager.BGM)).Length },
 		{ "SoundManager.sfxClips", Enum.GetNames(typeof(SoundManager.SFX)).Length },
 		{ "IM.btns", 11 },
@@ -63,6 +63,7 @@ public static class Scene
 		place("LanguageManager.ui_artifact_", "Canvas/ArtifactScene"),
 		place("LanguageManager.ui_upgrade_", "Canvas/UpgradeScene"),
 		place("LanguageManager.ui_battle_", "gameManager/GameManager/goBattle"),
+		place("LanguageManager.ui_result_popup_waiting_button", "Canvas/ResultScene/goWaitPopup/btnSkip"),
 		place("LanguageManager.ui_result_popup_", "Canvas/ResultScene/goWaitPopup"),
 		place("LanguageManager.ui_result_", "Canvas/ResultScene"),
 		place("LanguageManager.fx_victory", "gameManager/GameManager/fxVictory"),

@@ -1,0 +1,255 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+using VoxelBusters.NativePlugins;
+using Xunit;
+using static Tests.Game;
+
+namespace Tests
+{
+	/// <summary>Shop, store, packages, ads, induce popups, pause and options, game tips, notifications, achievements.</summary>
+	public class ServiceTests
+	{
+		static StarterPackageManager SPM { get { return StarterPackageManager.instance; } }
+		static string text(LanguageManager.TEXTKEY _key) { return LanguageManager.instance.getText(_key); }
+		static T get<T>(object _o, string _field) { return (T)_o.GetType().GetField(_field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(_o); }
+		static string price(string _id) { return NPSettings.Billing.Products.First(p => p.ProductIdentifier == _id).LocalizedPrice; }
+
+		/// <summary>What the game and the stand-ins print while the commands run.</summary>
+		static string output(params string[] _commands)
+		{
+			var old = Console.Out;
+			var sw = new StringWriter();
+			Console.SetOut(sw);
+			try { run(_commands); }
+			finally { Console.SetOut(old); }
+			return sw.ToString();
+		}
+
+		[Fact]
+		public void ShopListsTheStorePricesBuyingAsksTheStoreAndOnlyACompletedPurchaseGrants()
+		{
+			toUpgrade();
+			Assert.Equal(GM.shopItems_id.Concat(new[] { SPM.packageProductID_1, SPM.packageProductID_2, SPM.packageProductID_3 }), NPSettings.Billing.Products.Select(p => p.ProductIdentifier));
+			run("call GameManager showShopPopup");
+			Assert.Equal(GameManager.UI_FOCUS.popupShop, GM.getFocusedUI());
+			for (int i = 0; i < 12; i++)
+				Assert.Contains("goShopPopup/priceTexts_" + i + ": " + price(GM.shopItems_id[i]) + "\n", screen + "\n");
+
+			var cover = get<GameObject>(GM, "goCover");
+			bool coverShown = false;
+			NpManager.instance.gameObject.SetActive(false);
+			Billing.TransactionFinishedEvent += _t => coverShown = cover.activeSelf;
+			NpManager.instance.gameObject.SetActive(true);
+			Assert.Contains("[store] buy dia_02", output("call GameManager onShopItem 1"));
+			Assert.True(coverShown);
+			Assert.False(cover.activeSelf);
+			Assert.Equal(0, player.dia);
+			Assert.False(player.isPassedInduce_3);
+
+			Billing.completeForTest("dia_02");
+			Assert.Equal(60, player.dia);
+			Assert.True(player.isPassedInduce_3);
+			Assert.Contains("♦ 60 " + text(LanguageManager.TEXTKEY.popup_diaGet), screen);
+			Assert.Contains("resource_dia: ♦ 60", screen);
+
+			float gold = GM.gold;
+			Billing.completeForTest("bounty_01");
+			Assert.Equal(gold + Mathf.Round(GM.getGoldPricing() * 11f), GM.gold);
+			Assert.Equal(GM.gold, player.saveStats[0].gold);
+
+			player.heart = 2;
+			Billing.completeForTest("heart_01");
+			Assert.Equal(14, player.heart);
+			Billing.completeForTest("heart_03");
+			Assert.True(player.isPurchasedUnlimitedHearts);
+			Assert.Equal(1, PlayerPrefs.GetInt("isPurchasedUnlimitedHearts"));
+			noErrors();
+		}
+
+		[Fact]
+		public void ShopGrantsTheStorePriceInGemsWithTheShownBonus()
+		{
+			toUpgrade();
+			run("call GameManager showShopPopup");
+			for (int i = 0; i < 9; i++)
+			{
+				var shown = Regex.Match(screen, "popup_shop_bonus_" + (i < 6 ? "dia_" + (i + 1) : "bounty_" + (i - 5)) + @": \(\+(\d+)%");
+				float bonus = shown.Success ? int.Parse(shown.Groups[1].Value) / 100f : 0f;
+				float gems = Mathf.Ceil(float.Parse(price(GM.shopItems_id[i]).TrimStart('$'), System.Globalization.CultureInfo.InvariantCulture)) * 10f * (1f + bonus);
+				int dia = player.dia;
+				float gold = GM.gold;
+				Billing.completeForTest(GM.shopItems_id[i]);
+				if (i < 6)
+					Assert.Equal(dia + Mathf.Round(gems), player.dia);
+				else
+					Assert.Equal(gold + Mathf.Round(GM.getGoldPricing() * Mathf.Round(gems)), GM.gold);
+			}
+		}
+
+		[Fact]
+		public void TitleShowsThePackagesWithTimersAndHidesTheBoughtAndTheExpired()
+		{
+			toTitle();
+			var s = screen;
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Contains("goStarterPackages_" + i + "/txtStarterPackages_" + i + ": " + text(LanguageManager.TEXTKEY.package_packageName_1 + i), s);
+				Assert.Matches("goStarterPackages_" + i + "/txtTimers_" + i + ": " + new[] { "5", "23", "47" }[i] + @":59:\d\d", s);
+			}
+
+			PlayerPrefs.SetInt("isPurchasedStarterPackages_0", 1);
+			PlayerPrefs.SetString("starterPackLimitTimes_1", string.Format("{0:MM/dd/yyyy HH:mm:ss}", DateTime.Now.AddSeconds(-1)));
+			PlayerPrefs.Save();
+			start(_keepSave: true);
+			run("wait 1", "key Escape", "wait 2");
+			Assert.Equal(GameManager.STATE.title, GM.state);
+			Assert.DoesNotContain("goStarterPackages_0", screen);
+			Assert.DoesNotContain("goStarterPackages_1", screen);
+			Assert.Contains("goStarterPackages_2", screen);
+		}
+
+		[Fact]
+		public void PackageAskShowsTheItemsAndPurchaseGoesUnpaidToTheStore()
+		{
+			toTitle();
+			run("call StarterPackageManager showAskPowerPack");
+			Assert.Equal(GameManager.UI_FOCUS.popupAskPackage, GM.getFocusedUI());
+			Assert.Contains("txtPopupAskPackage_items: " + text(LanguageManager.TEXTKEY.package_detail_2).Replace("\n", "\\n"), screen);
+			Assert.Contains("txtPopupAskPackage_price_dc: " + price("package_02"), screen);
+			Assert.Contains("[store] buy package_02", output("call StarterPackageManager purchasePackage"));
+			Assert.Equal(GameManager.UI_FOCUS.main, GM.getFocusedUI());
+			Assert.DoesNotContain("goPopupAskPackage", screen);
+			Assert.Equal(0, player.dia);
+			Assert.False(player.isPurchasedUnlimitedHearts);
+			Assert.Contains("goStarterPackages_1", screen);
+			noErrors();
+		}
+
+		[Fact]
+		public void CompletedStarterPackageGrantsGemsAndThreeArtifactPicks()
+		{
+			toUpgrade();
+			Billing.completeForTest("package_01");
+			Assert.Equal(200, player.dia);
+			Assert.True(player.isPassedInduce_3);
+			Assert.Equal(1, PlayerPrefs.GetInt("isPurchasedStarterPackages_0"));
+			run("wait 3.2");
+			for (int i = 0; i < 3; i++)
+			{
+				Assert.Contains("txtPopupSelectArtifact_title", screen);
+				run("call StarterPackageManager onSelect 0", "call StarterPackageManager onPickupConfirm", "wait 2.6");
+			}
+			Assert.False(SPM.isSelectingArtifacts);
+			Assert.True(player.artifacts.Take(player.artifactSlot).Count(a => a != Player.ARTIFACT.none) >= 2);
+			noErrors();
+		}
+
+		[Fact]
+		public void CompletedPowerAndUnleashedPackagesGrantTheirRewards()
+		{
+			toUpgrade();
+			int slots = player.artifactSlot;
+			Billing.completeForTest("package_02");
+			Assert.Equal(1000, player.dia);
+			Assert.True(player.isPurchasedUnlimitedHearts);
+			Assert.Equal(slots + 5, player.artifactSlot);
+			Assert.Equal(5, player.unlockedSlotByDia);
+			Billing.completeForTest("package_03");
+			Assert.Equal(7000, player.dia);
+			Assert.Equal(new[] { 6, 3, 6, 3 }, new[] { GM.damageMaxUpScrollCount, GM.damageLevelUpScrollCount, GM.healthMaxUpScrollCount, GM.healthLevelUpScrollCount });
+			Assert.Equal(6, PlayerPrefs.GetInt("damageMaxUpScrollCount"));
+			noErrors();
+		}
+
+		[Fact]
+		public void PackagesPopupShowsOnEachUpgradeVisitUntilNeverShowAgain()
+		{
+			toTitle();
+			for (int i = 0; i < GM.isGameTipPassed.Length; i++)
+				GM.isGameTipPassed[i] = true;
+			run("call GameManager onClassic", "wait 1", "call HeroScene onSelect", "wait 1");
+			Assert.Equal(GameManager.UI_FOCUS.popupShowPackages, GM.getFocusedUI());
+			Assert.Contains("txtPopupShowPackages_starter_price_dc: " + price("package_01"), screen);
+			run("call StarterPackageManager closePackagesPopup", "key Escape", "wait 1", "call HeroScene onSelect", "wait 1");
+			Assert.Equal(GameManager.UI_FOCUS.popupShowPackages, GM.getFocusedUI());
+			run("call StarterPackageManager NeverShowPackagesPopup");
+			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
+			run("key Escape", "wait 1", "call HeroScene onSelect", "wait 1");
+			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
+			Assert.DoesNotContain("goPopupShowPackages", screen);
+			Assert.Equal(1, PlayerPrefs.GetInt("isCheckedNeverShowPackage"));
+		}
+
+		[Fact]
+		public void InterstitialShowsBeforeTheResultWithTheSkipButtonAfterFiveSecondsUnlessAdsAreRemoved()
+		{
+			toUpgrade();
+			GM.lastStage = 2;
+			Assert.Contains("[ad] showing", output("call GameManager setState result 0"));
+			Assert.Contains("goWaitPopup/ui_result_popup_waiting_title", screen);
+			Assert.DoesNotContain("btnSkip", screen);
+			run("wait 0.5");
+			Assert.DoesNotContain("goWaitPopup", screen);
+			Assert.True(get<bool>(ResultScene.instance, "popupDone"));
+
+			run("call ResultScene onContinue", "wait 1");
+			Assert.Contains("[ad] showing", output("call GameManager setState result 0"));
+			UnityEngine.Object.Destroy(GameObject.Find("AdCloser"));	// an ad that does not close by itself
+			run("wait 4.5");
+			Assert.DoesNotContain("btnSkip", screen);
+			run("wait 1");
+			Assert.Contains("goWaitPopup/btnSkip/ui_result_popup_waiting_button", screen);
+			run("call ResultScene onSkipWaiting", "wait 0.5");
+			Assert.DoesNotContain("goWaitPopup", screen);
+			Assert.True(get<bool>(ResultScene.instance, "popupDone"));
+
+			player.isPassedInduce_3 = true;
+			run("call ResultScene onContinue", "wait 1");
+			Assert.DoesNotContain("[ad]", output("call GameManager setState result 0", "wait 0.5"));
+			noErrors();
+		}
+
+		[Fact]
+		public void FreeBonusShowsAVideoAdAndGrantsCreditsAHeartOrABuff()
+		{
+			toUpgrade();
+			player.heart = 3;
+			run("call UpgradeScene showAdAsk");
+			Assert.Contains("popupAdAsk/popup_adAsk_title: " + text(LanguageManager.TEXTKEY.popup_adAsk_title), screen);
+			Assert.Contains("[ad] showing", output("call UpgradeScene onAdAsk 0", "wait 0.5"));
+			Assert.True(GM.gold > 0f);
+			Assert.Equal(GM.gold, player.saveStats[0].gold);
+			Assert.Contains(text(LanguageManager.TEXTKEY.popup_bountyGet), screen);
+			run("wait 2", "call UpgradeScene onAdAsk 1", "wait 0.5");
+			Assert.Contains(player.heart, new[] { 4, 8 });
+			run("wait 2", "call UpgradeScene onAdAsk 2", "wait 0.5");
+			Assert.Contains(player.buff, new[] { 1, 2 });
+			run("wait 2");
+			Assert.Equal(GameManager.UI_FOCUS.popupAdAsk, GM.getFocusedUI());
+			noErrors();
+		}
+
+		[Fact]
+		public void FreeBonusGivesGemsOncePerTwelveHoursAndRefusesAFullHeartOrASecondBuff()
+		{
+			toUpgrade();
+			player.lastDiaChargeTime = DateTime.Now.AddHours(-12.1);
+			run("call UpgradeScene showAdAsk", "call UpgradeScene onAdAsk 0", "wait 2.5");
+			Assert.Contains(player.dia, new[] { 1, 3, 5 });
+			Assert.Equal(0f, GM.gold);
+			int dia = player.dia;
+			run("call UpgradeScene onAdAsk 0", "wait 2.5");
+			Assert.Equal(dia, player.dia);
+			Assert.True(GM.gold > 0f);
+
+			player.heart = 9;
+			player.buff = 1;
+			Assert.DoesNotContain("[ad]", output("call UpgradeScene onAdAsk 1", "wait 0.5", "call UpgradeScene onAdAsk 2", "wait 0.5"));
+			Assert.Equal(9, player.heart);
+		}
+	}
+}
