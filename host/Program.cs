@@ -69,10 +69,10 @@ public static class Program
 		var target = Scene.find(type);
 		if (target == null)
 			return "no " + _class + " in the scene";
-		var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).FirstOrDefault(x => x.Name == _method && x.GetParameters().Length == _args.Length);
+		var m = type.GetMethods(BindingFlags.Instance | BindingFlags.Public).OrderBy(x => x.GetParameters().Length).FirstOrDefault(x => x.Name == _method && x.GetParameters().Length >= _args.Length && x.GetParameters().Skip(_args.Length).All(p => p.IsOptional));
 		if (m == null)
 			return "no public method " + _class + "." + _method + " with " + _args.Length + " argument(s)";
-		var values = m.GetParameters().Select((p, i) => convert(_args[i], p.ParameterType)).ToArray();
+		var values = m.GetParameters().Select((p, i) => i < _args.Length ? convert(_args[i], p.ParameterType) : p.DefaultValue).ToArray();
 		object r = m.Invoke(target, values);
 		if (r is System.Collections.IEnumerator)
 			((MonoBehaviour)target).StartCoroutine((System.Collections.IEnumerator)r);

@@ -90,6 +90,7 @@ public static class Scene
 		place("GameManager.txtTutorial", "gameManager/GameManager/goTutorial"),
 		place("GameManager.txtOption", "gameManager/GameManager/goPausePopup"),
 		place("GameManager.txtFxBounty", "gameManager/GameManager/fxVictory"),
+		place("InduceManager.txt", "managers/InduceManager/goPopup"),
 	};
 
 	/// <summary>Objects the scene holds inactive: texts that no screen of this build shows.</summary>

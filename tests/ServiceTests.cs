@@ -251,5 +251,135 @@ namespace Tests
 			Assert.DoesNotContain("[ad]", output("call UpgradeScene onAdAsk 1", "wait 0.5", "call UpgradeScene onAdAsk 2", "wait 0.5"));
 			Assert.Equal(9, player.heart);
 		}
+
+		[Fact]
+		public void ResultAsksIsItFunAfterStageFiveReportsTheAnswerAndDoesNotAskAgain()
+		{
+			toUpgrade();
+			player.isPassedInduce_3 = true;
+			GM.lastStage = 6;
+			run("call GameManager setState result", "wait 0.5");
+			Assert.Equal(GameManager.UI_FOCUS.popupInduce, GM.getFocusedUI());
+			Assert.Contains("goPopup/txtTitle: " + text(LanguageManager.TEXTKEY.popup_induce_isItFun_title), screen);
+			run("call InduceManager onYes", "wait 0.5");
+			Assert.DoesNotContain("goPopup/txtTitle", screen);
+			Assert.True(GM.gold > 0f);
+			Assert.Equal(new[] { "isItFun", "isItFun_yes" }, UnityEngine.Cloud.Analytics.UnityAnalytics.events.Select(e => e.Key));
+			Assert.Equal(1, UnityEngine.Cloud.Analytics.UnityAnalytics.events[0].Value["yes"]);
+			Assert.Equal(1, PlayerPrefs.GetInt("isPassedInduce_1"));
+			Assert.Equal(GameManager.UI_FOCUS.ingame, GM.getFocusedUI());
+			Assert.True(get<bool>(ResultScene.instance, "popupDone"));
+
+			run("call ResultScene onContinue", "wait 1", "call GameManager setState result", "wait 0.5");
+			Assert.Equal(GameManager.UI_FOCUS.ingame, GM.getFocusedUI());
+			Assert.Equal(2, UnityEngine.Cloud.Analytics.UnityAnalytics.events.Count);
+			noErrors();
+		}
+
+		/// <summary>Runs the induce check of the result screen with the hero's last stage and the answers so far.</summary>
+		static GameManager.UI_FOCUS induce(int _stage, bool _isHeroUnlocked = false)
+		{
+			GM.lastStage = _stage;
+			run("call InduceManager checkInduce " + _isHeroUnlocked);
+			return GM.getFocusedUI();
+		}
+
+		[Fact]
+		public void InduceConditions()
+		{
+			toUpgrade();
+			var title = get<UnityEngine.UI.Text>(InduceManager.instance, "txtTitle");
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(5));
+			Assert.Equal(GameManager.UI_FOCUS.popupInduce, induce(6));
+			run("call InduceManager onNo", "wait 0.2");
+			Assert.True(player.isPassedInduce_1);
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(20));
+
+			induce(20, true);
+			Assert.Equal(text(LanguageManager.TEXTKEY.popup_induce_rateUs_title), title.text);
+			run("call InduceManager onNo", "wait 0.2");
+			Assert.False(player.isPassedInduce_2);
+			induce(20, true);
+			Assert.Contains("play.google.com", output("call InduceManager onYes", "wait 0.2"));
+			Assert.True(player.isPassedInduce_2);
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(20, true));
+
+			// "be stronger" at one result in ten after stage 10, until ads are removed; yes opens the shop
+			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(n => new System.Random(n).Next(0, 100) >= 10));
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(11));
+			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(n => new System.Random(n).Next(0, 100) < 10));
+			induce(11);
+			Assert.Equal(text(LanguageManager.TEXTKEY.popup_induce_beStronger_title), title.text);
+			run("call InduceManager onYes", "wait 0.2");
+			Assert.Equal(GameManager.UI_FOCUS.popupShop, GM.getFocusedUI());
+			run("call GameManager hideShopPopup");
+			player.isPassedInduce_3 = true;
+			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(n => new System.Random(n).Next(0, 100) < 10));
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(11));
+
+			induce(21);
+			Assert.Equal(text(LanguageManager.TEXTKEY.popup_induce_introduce_title), title.text);
+			run("call InduceManager onNo", "wait 0.2");
+			Assert.True(player.isPassedInduce_4);
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(21));
+			Assert.Equal(new[] { "isItFun_no", "rateUs_no", "rateUs_yes", "beStronger_yes", "introduce_no" }, UnityEngine.Cloud.Analytics.UnityAnalytics.events.Select(e => e.Key).Where(k => k.Contains("_")));
+			noErrors();
+		}
+
+		/// <summary>From the upgrade screen into a classic battle, tutorials seen.</summary>
+		static void toBattle()
+		{
+			toUpgrade();
+			for (int i = 0; i < player.tutorialPlayeds.Length; i++)
+				player.tutorialPlayeds[i] = true;
+			UnityEngine.Random.InitState(1);
+			run("call GameManager startBattle true", "wait 1.5");
+			Assert.Equal(GameManager.STATE.battle, GM.state);
+		}
+
+		[Fact]
+		public void PauseStopsTheBattleContinueResumesATutorialReplaysAndGiveUpEndsIt()
+		{
+			toBattle();
+			float hp = player.hp;
+			run("key Escape");
+			Assert.True(GM.isPaused);
+			Assert.Contains("goPausePopup/popup_option_continue: " + text(LanguageManager.TEXTKEY.popup_option_continue), screen);
+			run("wait 8");
+			Assert.Equal(hp, player.hp);
+			run("call GameManager onContinue");
+			Assert.False(GM.isPaused);
+			Assert.DoesNotContain("goPausePopup", screen);
+			run("wait 8");
+			Assert.True(player.hp < hp);
+
+			run("key Escape", "call GameManager onTutorial 1");
+			Assert.Contains("goTutorial/txtTutorial: " + text(LanguageManager.TEXTKEY.tutorial_evade), screen);
+			run("key Mouse0");
+			Assert.DoesNotContain("goTutorial", screen);
+			Assert.Contains("goPausePopup", screen);
+			run("call GameManager onGiveup", "wait 5");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			noErrors();
+		}
+
+		[Fact]
+		public void OptionTogglesSwitchAreSavedAndShowTheirState()
+		{
+			toBattle();
+			run("key Escape");
+			var bgm = SoundManager.instance.sourceBGM;
+			Assert.True(bgm.isPlaying);
+			Assert.Contains("vibrate", output("call SoundManager toggleBgmOnOff", "call SoundManager toggleSfxOnOff", "call SoundManager toggleVibrationOnOff", "call SoundManager toggleVibrationOnOff"), StringComparison.OrdinalIgnoreCase);
+			Assert.Contains("goPausePopup/txtOptionBgm: BGM OFF", screen);
+			Assert.Contains("goPausePopup/txtOptionSfx: SFX OFF", screen);
+			Assert.Contains("goPausePopup/txtOptionVibration: Vibration ON", screen);
+			Assert.False(bgm.isPlaying);
+			Assert.Equal(new[] { 0, 0, 1 }, new[] { "isBgmOn", "isSfxOn", "isVibrationOn" }.Select(PlayerPrefs.GetInt));
+			Assert.DoesNotContain("[sound]", output("call SoundManager playSFX click"));
+			run("call SoundManager toggleBgmOnOff");
+			Assert.True(bgm.isPlaying);
+			Assert.Contains("goPausePopup/txtOptionBgm: BGM ON", screen);
+		}
 	}
 }
