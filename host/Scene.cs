@@ -117,7 +117,8 @@ public static class Scene
 					f.SetValue(null, null);
 		Engine.loading = true;
 		instances = new Dictionary<Type, MonoBehaviour>();
-		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : 2;
+		// the project's script execution order: StarterPackageManager takes the back key before UpgradeScene asks it (checkBack)
+		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : _mb is StarterPackageManager ? 2 : 3;
 
 		var canvas = new GameObject("Canvas");
 		foreach (var t in screens)

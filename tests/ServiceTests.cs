@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -174,7 +176,10 @@ namespace Tests
 			run("call GameManager onClassic", "wait 1", "call HeroScene onSelect", "wait 1");
 			Assert.Equal(GameManager.UI_FOCUS.popupShowPackages, GM.getFocusedUI());
 			Assert.Contains("txtPopupShowPackages_starter_price_dc: " + price("package_01"), screen);
-			run("call StarterPackageManager closePackagesPopup", "key Escape", "wait 1", "call HeroScene onSelect", "wait 1");
+			run("key Escape");
+			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
+			Assert.DoesNotContain("goPopupShowPackages", screen);
+			run("key Escape", "wait 1", "call HeroScene onSelect", "wait 1");
 			Assert.Equal(GameManager.UI_FOCUS.popupShowPackages, GM.getFocusedUI());
 			run("call StarterPackageManager NeverShowPackagesPopup");
 			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
@@ -293,16 +298,16 @@ namespace Tests
 			Assert.Equal(GameManager.UI_FOCUS.popupInduce, induce(6));
 			run("call InduceManager onNo", "wait 0.2");
 			Assert.True(player.isPassedInduce_1);
-			Assert.Equal(GameManager.UI_FOCUS.game, induce(20));
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(10));
 
-			induce(20, true);
+			induce(10, true);
 			Assert.Equal(text(LanguageManager.TEXTKEY.popup_induce_rateUs_title), title.text);
 			run("call InduceManager onNo", "wait 0.2");
 			Assert.False(player.isPassedInduce_2);
-			induce(20, true);
+			induce(10, true);
 			Assert.Contains("play.google.com", output("call InduceManager onYes", "wait 0.2"));
 			Assert.True(player.isPassedInduce_2);
-			Assert.Equal(GameManager.UI_FOCUS.game, induce(20, true));
+			Assert.Equal(GameManager.UI_FOCUS.game, induce(10, true));
 
 			// "be stronger" at one result in ten after stage 10, until ads are removed; yes opens the shop
 			UnityEngine.Random.InitState(Enumerable.Range(0, 100).First(n => new System.Random(n).Next(0, 100) >= 10));
@@ -381,5 +386,155 @@ namespace Tests
 			Assert.True(bgm.isPlaying);
 			Assert.Contains("goPausePopup/txtOptionBgm: BGM ON", screen);
 		}
+
+		[Fact]
+		public void LeavingTheAppSchedulesTheRemindersIfNotificationsAreOnAndReturningClearsThem()
+		{
+			toUpgrade();
+			player.heart = 7;
+			run("focus off");
+			Assert.Equal(5, NotificationService.scheduled.Count);
+			Assert.Equal(text(LanguageManager.TEXTKEY.push_heartsFull_context), NotificationService.scheduled[0].AlertBody);
+			Assert.All(NotificationService.scheduled.Skip(1), n => Assert.Equal(text(LanguageManager.TEXTKEY.push_comeBack_context), n.AlertBody));
+			run("focus on");
+			Assert.Empty(NotificationService.scheduled);
+
+			player.heart = 9;
+			run("focus off");
+			Assert.Equal(4, NotificationService.scheduled.Count);
+			Assert.DoesNotContain(NotificationService.scheduled, n => n.AlertBody == text(LanguageManager.TEXTKEY.push_heartsFull_context));
+			run("focus on");
+
+			player.isNotificationOn = false;
+			player.heart = 2;
+			run("focus off");
+			Assert.Empty(NotificationService.scheduled);
+		}
+
+		[Fact]
+		public void HeartsFullIsDueWhenTheLastHeartComesBackAndTheRemindersAfterOneTwoThreeAndSevenDays()
+		{
+			toUpgrade();
+			player.heart = 7;
+			player.lastHeartChargeTime = DateTime.Now.AddSeconds(-200);
+			run("focus off");
+			var due = NotificationService.scheduled.Select(n => (n.FireDate - DateTime.Now).TotalSeconds).ToArray();
+			Assert.InRange(due[0], 2 * 600 - 200 - 3, 2 * 600 - 200);
+			Assert.Equal(new[] { 1, 2, 3, 7 }, due.Skip(1).Select(d => (int)Math.Round(d / 86400)));
+		}
+
+		[Fact]
+		public void AchievementsAndTheBountyScoreAreSentAfterTheBattle()
+		{
+			toBattle();
+			CheatManager.instance.OneButtonKill = true;
+			player.totalSumOfBountyGet = 10000 * 1000L;
+			string battle = "";
+			for (int stage = 1; stage <= 10; stage++)
+			{
+				Assert.Equal(stage, Monster.instance.level);
+				battle += output("key Alpha1", "wait 4.5");
+			}
+			Assert.Equal(GameManager.STATE.battle, GM.state);
+			Assert.DoesNotContain("[social]", battle);
+			string end = output("key Escape", "call GameManager onGiveup", "wait 5");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			Assert.Contains("[social] achievement achievementIDs_" + (int)NpManager.ACHIEVEMENT.GiantKiller + " 100%", end);
+			Assert.Single(Regex.Matches(end, "achievement "));
+			Assert.Matches(@"\[social\] score 10\d\d ", end);
+
+			run("call ResultScene onContinue", "wait 1", "call GameManager startBattle true", "wait 1.5");
+			Assert.DoesNotContain("[social]", output("key Escape", "call GameManager onGiveup", "wait 5"));
+			Assert.Equal(GameManager.STATE.result, GM.state);
+		}
+
+		[Fact]
+		public void TitleButtonsOpenAchievementsAndLeaderboardAndTheTweetAsksToSignIn()
+		{
+			toTitle();
+			Assert.Contains("[social] achievements", output("call NpManager openAchievement"));
+			Assert.Contains("[social] leaderboard", output("call NpManager openLeaderboard"));
+			Assert.Contains("[twitter] sign-in", output("call NpManager tweet"));
+			noErrors();
+		}
+
+		/// <summary>A web server on this machine that answers every request with today's date (the daily bonus asks it).</summary>
+		static TcpListener dateServer()
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
+			System.Threading.Tasks.Task.Run(() =>
+			{
+				try
+				{
+					while (true)
+						using (var client = listener.AcceptTcpClient())
+						{
+							var stream = client.GetStream();
+							stream.Read(new byte[4096], 0, 4096);
+							var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+							stream.Write(answer, 0, answer.Length);
+						}
+				}
+				catch (SocketException) { }
+			});
+			return listener;
+		}
+
+		/// <summary>The tip shows each page in turn, a tap moves on, and after the last it is passed for good.</summary>
+		static void tapThroughTip(GameTip.GAMETIP _tip, params string[] _pages)
+		{
+			for (int i = 0; i < _pages.Length; i++)
+			{
+				Assert.Contains("GameTip/txtTip: " + text((LanguageManager.TEXTKEY)Enum.Parse(typeof(LanguageManager.TEXTKEY), "gameTip_" + _pages[i])).Replace("\n", "\\n") + "\n", screen + "\n");
+				Assert.Contains("GameTip/txtPage: " + (i + 1) + " / " + _pages.Length, screen);
+				run("key Mouse0");
+			}
+			Assert.DoesNotContain("GameTip/txtTip", screen);
+			Assert.Equal(1, PlayerPrefs.GetInt("isGameTipPassed_" + (int)_tip));
+		}
+
+		[Fact]
+		public void FirstVisitOfEachScreenShowsItsTipPagesOnceAndNeverAgain()
+		{
+			toTitle();
+			SPM.isCheckedNeverShowPackage = true;
+			player.IsUnlockeds[1] = player.IsUnlockeds[2] = true;
+			GM.isRaidOpened = true;
+			PlayerPrefs.SetInt("isRaidOpened", 1);
+			using (var server = new Disposer(dateServer()))
+			{
+				run("call GameManager onClassic", "wait 1");
+				Assert.Equal(GameManager.UI_FOCUS.popupDailyBonus, GM.getFocusedUI());
+				run("call HeroScene onCloseDailyBonus", "wait 0.2");
+				tapThroughTip(GameTip.GAMETIP.heroScene, "heroScene_01", "heroScene_02", "heroScene_03");
+				run("call HeroScene onArtifact", "wait 0.5");
+				tapThroughTip(GameTip.GAMETIP.artifactScene, "artifactScene_01");
+				run("key Escape", "wait 0.5", "call HeroScene onSelect", "wait 0.5");
+				tapThroughTip(GameTip.GAMETIP.upgradeScene, "upgradeScene_01", "upgradeScene_02", "upgradeScene_03");
+				run("key Escape", "wait 0.5", "key Escape", "wait 0.5", "call GameManager onColosseum", "wait 12");
+				tapThroughTip(GameTip.GAMETIP.editColosseumScene, "teamEditScene_01", "teamEditScene_02", "teamEditScene_03", "teamEditScene_04", "colosseum_01", "colosseum_02", "colosseum_03");
+				run("key Escape", "wait 0.5", "call GameManager onRaid", "wait 10");
+				tapThroughTip(GameTip.GAMETIP.editRaidScene, "teamEditScene_01", "teamEditScene_02", "teamEditScene_03", "teamEditScene_04", "raid_01", "raid_02", "raid_03", "raid_04");
+
+				start(_keepSave: true);
+				run("wait 1");
+				SPM.isCheckedNeverShowPackage = true;
+				run("key Escape", "wait 2", "call GameManager onClassic", "wait 1");
+				Assert.Equal(GameManager.UI_FOCUS.none, GM.getFocusedUI());
+				run("call HeroScene onArtifact", "wait 0.5", "key Escape", "wait 0.5", "call HeroScene onSelect", "wait 0.5", "key Escape", "wait 0.5", "key Escape", "wait 0.5", "call GameManager onRaid", "wait 10");
+				Assert.Equal(GameManager.STATE.raid, GM.state);
+				Assert.DoesNotContain("GameTip/txtTip", screen);
+			}
+			noErrors();
+		}
+	}
+
+	class Disposer : IDisposable
+	{
+		TcpListener listener;
+		public Disposer(TcpListener _listener) { listener = _listener; }
+		public void Dispose() { listener.Stop(); }
 	}
 }
