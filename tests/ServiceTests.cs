@@ -503,7 +503,8 @@ namespace Tests
 			player.IsUnlockeds[1] = player.IsUnlockeds[2] = true;
 			GM.isRaidOpened = true;
 			PlayerPrefs.SetInt("isRaidOpened", 1);
-			using (var server = new Disposer(dateServer()))
+			var server = dateServer();
+			try
 			{
 				run("call GameManager onClassic", "wait 1");
 				Assert.Equal(GameManager.UI_FOCUS.popupDailyBonus, GM.getFocusedUI());
@@ -527,14 +528,8 @@ namespace Tests
 				Assert.Equal(GameManager.STATE.raid, GM.state);
 				Assert.DoesNotContain("GameTip/txtTip", screen);
 			}
+			finally { server.Stop(); }
 			noErrors();
 		}
-	}
-
-	class Disposer : IDisposable
-	{
-		TcpListener listener;
-		public Disposer(TcpListener _listener) { listener = _listener; }
-		public void Dispose() { listener.Stop(); }
 	}
 }
