@@ -472,7 +472,7 @@ namespace Tests
 						using (var client = listener.AcceptTcpClient())
 						{
 							var stream = client.GetStream();
-							stream.Read(new byte[4096], 0, 4096);
+							new StreamReader(stream).ReadLine();
 							var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
 							stream.Write(answer, 0, answer.Length);
 						}
