@@ -15,7 +15,7 @@ public static class Scene
 	static readonly Dictionary<string, int> arrayLengths = new Dictionary<string, int>
 	{
 		{ "LanguageManager.fonts", 12 },
-		{ "LanguageManager.priceTexts", 15 },
+		{ "LanguageManager.priceTexts", 12 },
 		{ "SoundManager.bgmClips", Enum.GetNames(typeof(SoundManager.BGM)).Length },
 		{ "SoundManager.sfxClips", Enum.GetNames(typeof(SoundManager.SFX)).Length },
 		{ "IM.btns", 11 },
@@ -63,6 +63,7 @@ public static class Scene
 		place("LanguageManager.ui_artifact_", "Canvas/ArtifactScene"),
 		place("LanguageManager.ui_upgrade_", "Canvas/UpgradeScene"),
 		place("LanguageManager.ui_battle_", "gameManager/GameManager/goBattle"),
+		place("LanguageManager.ui_result_popup_waiting_button", "Canvas/ResultScene/goWaitPopup/btnSkip"),
 		place("LanguageManager.ui_result_popup_", "Canvas/ResultScene/goWaitPopup"),
 		place("LanguageManager.ui_result_", "Canvas/ResultScene"),
 		place("LanguageManager.fx_victory", "gameManager/GameManager/fxVictory"),
@@ -89,6 +90,7 @@ public static class Scene
 		place("GameManager.txtTutorial", "gameManager/GameManager/goTutorial"),
 		place("GameManager.txtOption", "gameManager/GameManager/goPausePopup"),
 		place("GameManager.txtFxBounty", "gameManager/GameManager/fxVictory"),
+		place("InduceManager.txt", "managers/InduceManager/goPopup"),
 	};
 
 	/// <summary>Objects the scene holds inactive: texts that no screen of this build shows.</summary>
@@ -115,7 +117,8 @@ public static class Scene
 					f.SetValue(null, null);
 		Engine.loading = true;
 		instances = new Dictionary<Type, MonoBehaviour>();
-		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : 2;
+		// the project's script execution order: StarterPackageManager takes the back key before UpgradeScene asks it (checkBack)
+		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : _mb is StarterPackageManager ? 2 : 3;
 
 		var canvas = new GameObject("Canvas");
 		foreach (var t in screens)
