@@ -36,6 +36,14 @@ public static class Scene
 		{ "StarterPackageManager.btnDropItems", 17 },
 	};
 
+	/// <summary>Serialized strings the scene sets (ids of the game's services); the others are empty, as Unity keeps them.</summary>
+	static readonly Dictionary<string, string> stringValues = new Dictionary<string, string>
+	{
+		{ "NpManager.leaderboardID", "leaderboard_bounty" },
+		{ "TeamEditScene.leaderboardID_honor", "leaderboard_honor" },
+		{ "TeamEditScene.leaderboardID_medal", "leaderboard_medal" },
+	};
+
 	/// <summary>The children the scripts find by name under the objects of a field (Class.field: name:Type ...);
 	/// a name starting with ../ goes beside the object, which then gets a frame of its own.</summary>
 	static readonly Dictionary<string, string[]> namedChildren = new Dictionary<string, string[]>
@@ -233,6 +241,8 @@ public static class Scene
 			}
 			else if (typeof(UnityEngine.Object).IsAssignableFrom(type))
 				f.SetValue(_mb, blank(_mb, f.Name, type, key, _depth));
+			else if (type == typeof(string))
+				f.SetValue(_mb, stringValues.ContainsKey(key) ? stringValues[key] : "");
 		}
 	}
 
