@@ -1,0 +1,334 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Threading.Tasks;
+using UnityEngine;
+using Xunit;
+using static Tests.Game;
+
+namespace Tests
+{
+	public class ClassicTests
+	{
+		static string sfx { get { return SoundManager.instance.sourceSFX.clip.name; } }
+
+		static T member<T>(object _o, string _name)
+		{
+			return (T)_o.GetType().GetField(_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(_o);
+		}
+
+		static void setField(object _o, string _name, object _value)
+		{
+			_o.GetType().GetField(_name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(_o, _value);
+		}
+
+		static string text(object _o, string _name) { return member<UnityEngine.UI.Text>(_o, _name).text; }
+
+		// step 1
+		[Fact]
+		public void HeroSelectShowsHeroesAndWhatUnlocksTheLockedOnes()
+		{
+			toTitle();
+			passTips();
+			run("call GameManager onClassic", "wait 1");
+			string s = screen;
+			Assert.Contains("btnItem_0/Text: ! Novice", s);
+			Assert.Contains("btnItem_28/Text: CraftMan", s);
+			Assert.DoesNotContain("btnItem_29", s);
+			Assert.Contains("detail: Novice - Rating : 50\\n skill : Heal\\n level : 1 - last stage : 1\\n\\n Damage : 15", s);
+
+			run("call HeroScene onItem 1");
+			Assert.Contains("Clear stage 10 with\\n\\n     Novice", screen);
+			run("call HeroScene onSelect");
+			Assert.Equal("error", sfx);
+			Assert.Equal(GameManager.STATE.selectHero, GM.state);
+			run("call HeroScene onItem 16");
+			Assert.Contains("Paladin summon-cards : 0", screen);
+
+			run("call HeroScene onItem 5", "call HeroScene onUnlock");
+			Assert.Contains("70", text(GM, "txtDiaPay_message"));
+			run("call GameManager onDiaPayLater", "call HeroScene onItem 4", "call HeroScene onUnlock");
+			Assert.Contains("only be unlocked\\n with ♦", screen);
+			Assert.Contains("♦ 35", text(GM, "txtDiaPay_message"));
+			player.dia = 40;
+			run("call GameManager onDiaPay");
+			Assert.True(player.IsUnlockeds[4]);
+			Assert.Equal(5, player.dia);
+			Assert.Contains("btnItem_4/Text: ! Monk", screen);
+			run("call HeroScene onSelect", "wait 1");
+			Assert.Equal(GameManager.STATE.upgrade, GM.state);
+			Assert.Equal(4, player.playerId);
+
+			run("key Escape", "wait 1", "key Escape", "wait 1");
+			Assert.Equal(GameManager.STATE.title, GM.state);
+			noErrors();
+		}
+
+		// step 2: a server on this machine tells the date
+		[Fact]
+		public void DailyBonusGivesTheStampsGemsOncePerDayAndNothingWithoutServer()
+		{
+			toTitle();
+			passTips();
+			run("call GameManager onClassic", "wait 1");
+			Assert.Equal(0, player.dia);
+			Assert.Equal(GameManager.UI_FOCUS.none, GM.getFocusedUI());
+			run("key Escape", "wait 1");
+			Assert.Equal(GameManager.STATE.title, GM.state);
+
+			var listener = new HttpListener();
+			int port = freePort();
+			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+			listener.Start();
+			string date = "Wed, 08 Feb 2017 17:25:27 GMT";
+			Task.Run(() =>
+			{
+				while (listener.IsListening)
+				{
+					try
+					{
+						var c = listener.GetContext();
+						c.Response.Headers.Add("Date", date);
+						c.Response.Close();
+					}
+					catch (Exception) { }
+				}
+			});
+			try
+			{
+				Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + port);
+				DateTime day = DateTime.Parse(date).Date;
+				player.dailyBonusDate = day.AddDays(-1);
+				player.dailyBonusStamp = 5;
+				run("call GameManager onClassic", "wait 1");
+				Assert.Equal(3, player.dia);
+				Assert.Equal(6, player.dailyBonusStamp);
+				Assert.Equal(GameManager.UI_FOCUS.popupDailyBonus, GM.getFocusedUI());
+				Assert.Contains("goDailyBonus/popup_dailyBonus_title: Daily Bonus", screen);
+				Assert.Contains("3Gem(s) recieved.", screen);
+				Assert.Equal(3, PlayerPrefs.GetInt("dia"));
+
+				run("key Escape", "wait 1", "key Escape", "wait 1", "call GameManager onClassic", "wait 1");
+				Assert.Equal(3, player.dia);
+				Assert.DoesNotContain("goDailyBonus", screen);
+				Assert.Equal(GameManager.UI_FOCUS.none, GM.getFocusedUI());
+			}
+			finally
+			{
+				listener.Stop();
+			}
+			noErrors();
+		}
+
+		static int freePort()
+		{
+			var l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		// step 3
+		[Fact]
+		public void ArtifactsShowNameDescriptionLevelAndTheNextSlotsPrice()
+		{
+			toTitle();
+			passTips();
+			player.artifacts[0] = Player.ARTIFACT.RingOfTime;
+			player.artifactLevels[0] = 3;
+			player.artifacts[1] = Player.ARTIFACT.DragonClaw;
+			player.artifactLevels[1] = 10;
+			run("call GameManager onClassic", "wait 1", "call HeroScene onArtifact", "wait 1");
+			Assert.Equal(GameManager.STATE.artifact, GM.state);
+			Assert.Contains("btnItem_0/Text: Ring of Time", screen);
+			Assert.Contains("btnItem_1/Text: Dragon's Claw", screen);
+			Assert.Contains("tip: Gems required to unlock the next slot : 10", screen);
+			string detail = ArtifactScene.instance.detail.text;
+			Assert.StartsWith(LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifact_detail_ringOfTime), detail);
+			Assert.Contains(LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifactScene_level) + "3", detail);
+			run("call ArtifactScene onItem 1");
+			Assert.Contains(LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifactScene_level) + "max", ArtifactScene.instance.detail.text);
+			run("key Escape", "wait 1");
+			Assert.Equal(GameManager.STATE.selectHero, GM.state);
+			noErrors();
+		}
+
+		// step 4 (buying an upgrade and paying gems for credits: EconomyTests)
+		[Fact]
+		public void UpgradeRefusesAtTheMaximumAndScrollsRaiseTheMaximumOrTheLevel()
+		{
+			toUpgrade();
+			GM.gold = 1000000;
+			GM.itemLevels[3] = 25;
+			run("call UpgradeScene onItem 3", "call UpgradeScene onUpgrade");
+			Assert.Equal(25, GM.itemLevels[3]);
+			Assert.Equal(1000000, GM.gold);
+			Assert.Contains(" max", UpgradeScene.instance.detail.text);
+
+			run("call UpgradeScene onItem 0", "call UpgradeScene onShowMaxUp");
+			Assert.Equal(GameManager.UI_FOCUS.popupAB, GM.getFocusedUI());
+			Assert.Equal("You have no scroll. You can unleash damage max level with scrolls.", text(GM, "txtPopupAB_message"));
+			run("call GameManager onPopupA");
+			Assert.Contains("There is no scroll.", screen);
+			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
+
+			GM.damageMaxUpScrollCount = 1;
+			GM.damageLevelUpScrollCount = 2;
+			run("call UpgradeScene onShowMaxUp");
+			Assert.StartsWith("You have 1 scroll(s).", text(GM, "txtPopupAB_message"));
+			run("call GameManager onPopupA");
+			Assert.Equal(125, player.dmgMaxes[0]);
+			Assert.Equal(0, GM.damageMaxUpScrollCount);
+			Assert.StartsWith("Damage lv.1 / 125", UpgradeScene.instance.detail.text);
+			run("call UpgradeScene onShowLvUp", "call GameManager onPopupA");
+			Assert.Equal(11, GM.itemLevels[0]);
+			Assert.Equal(1, GM.damageLevelUpScrollCount);
+			Assert.Contains("Damage Level has increased by 10.", screen);
+			Assert.Equal(125, PlayerPrefs.GetInt("dmgMaxes_0"));
+			Assert.Equal(11, PlayerPrefs.GetInt("lv_damage_0"));
+			Assert.Equal(GameManager.UI_FOCUS.game, GM.getFocusedUI());
+			noErrors();
+		}
+
+		// step 5
+		[Fact]
+		public void BattleTakesAHeartAndWithNoneAsksThreeGems()
+		{
+			toUpgrade();
+			Assert.Equal(15, player.heart);
+			Assert.Contains("resource_heart: ♥ 15/9", screen);
+			run("call UpgradeScene onBattle true");
+			Assert.Equal(14, player.heart);
+			Assert.Equal(GameManager.STATE.wait, GM.state);
+			run("wait 1.1");
+			Assert.Equal(GameManager.STATE.battle, GM.state);
+
+			toUpgrade();
+			player.heart = 0;
+			player.dia = 3;
+			run("call UpgradeScene onBattle true");
+			Assert.Equal(GameManager.STATE.upgrade, GM.state);
+			Assert.Equal("Pay ♦ 3 instead of ♥ 1.", text(GM, "txtDiaPay_message"));
+			run("call GameManager onDiaPay");
+			Assert.Equal(0, player.dia);
+			Assert.Equal(0, player.heart);
+			Assert.Equal(GameManager.STATE.wait, GM.state);
+			noErrors();
+		}
+
+		[Fact]
+		public void HeartsComeBackOnePerTenMinutesWithATimer()
+		{
+			toUpgrade();
+			player.heart = 9;
+			run("call UpgradeScene onBattle true", "wait 2");
+			Assert.Equal(8, player.heart);
+			run("call GameManager onPause", "call GameManager onGiveup", "wait 3");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			Assert.Matches("resource_timer: 9:5[0-9]", screen);
+			player.lastHeartChargeTime = DateTime.Now.AddSeconds(-590);
+			run("wait 1");
+			Assert.Matches("resource_timer: 0:(09|10)", screen);
+			player.lastHeartChargeTime = DateTime.Now.AddSeconds(-1201);
+			run("wait 1");
+			Assert.Equal(9, player.heart);
+			Assert.Contains("resource_heart: ♥ 9/9", screen);
+			Assert.DoesNotContain("resource_timer", screen);
+			Assert.Equal(9, PlayerPrefs.GetInt("heart"));
+			noErrors();
+		}
+
+		// the battle: the Monster's own state and timer tell what comes and when
+		static Monster monster { get { return Monster.instance; } }
+		static float monsterTimer { get { return member<float>(monster, "stateTimer"); } }
+		static float monsterHp { get { return member<float>(monster, "hp"); } }
+		static bool isAttacking { get { return monster.state >= Monster.STATE.attack1 && monster.state <= Monster.STATE.attack12; } }
+		// the dodge each attack pattern needs (Monster.hitTypes: 0 up or down, 1 up, 2 down, 3 back)
+		static readonly KeyCode[] dodges = {
+			KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.UpArrow,
+			KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow, KeyCode.LeftArrow, KeyCode.LeftArrow };
+
+		static void frame(KeyCode _key = KeyCode.None)
+		{
+			if (_key != KeyCode.None)
+				Input.press(_key);
+			Engine.step(Program.frameTime);
+		}
+
+		/// <summary>A new game's Novice in battle at stage 1 (tutorials seen unless asked).</summary>
+		static void toBattle(bool _tutorials = false)
+		{
+			toUpgrade();
+			UnityEngine.Random.InitState(5);
+			for (int i = 0; i < player.tutorialPlayeds.Length; i++)
+				player.tutorialPlayeds[i] = !_tutorials;
+			run("call UpgradeScene onBattle true", "wait 1.1");
+			Assert.Equal(GameManager.STATE.battle, GM.state);
+		}
+
+		/// <summary>Plays as a player would until _done: taps tutorials away, dodges each attack in its last frame,
+		/// counters on a chance, attacks while the monster rests.</summary>
+		static void fight(Func<bool> _done, float _seconds = 60f)
+		{
+			for (float t = 0f; !_done(); t += Program.frameTime)
+			{
+				Assert.True(t < _seconds, "the battle did not get there");
+				if (GM.isShowingTutorial)
+					frame(KeyCode.Mouse0);
+				else if (isAttacking && player.state == Player.STATE.idle && monsterTimer < 0.05f)
+					frame(dodges[monster.state - Monster.STATE.attack1]);
+				else if (monster.state >= Monster.STATE.specialAttack_up && monster.state <= Monster.STATE.specialAttack_front && player.state == Player.STATE.idle && monsterTimer < 0.05f)
+					frame(new[] { KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.LeftArrow }[monster.state - Monster.STATE.specialAttack_up]);
+				else if (player.state == Player.STATE.chance)
+					frame(KeyCode.Q);
+				else if ((monster.state == Monster.STATE.rest || monster.state == Monster.STATE.idle || monster.state == Monster.STATE.missed || monster.state == Monster.STATE.stunned)
+					&& (player.state == Player.STATE.idle || player.state == Player.STATE.evaded))
+					frame(KeyCode.D);
+				else
+					frame();
+			}
+		}
+
+		// step 6
+		[Fact]
+		public void BattleShowsTheMonsterHoldsOnTutorialsAndAKillGivesCreditsAndTheNextLevel()
+		{
+			toBattle(true);
+			Assert.Contains("Monster/name: Lv.1 Beast Flower", screen);
+			Assert.Contains("Monster/txtBounty: credit : 0", screen);
+
+			for (int f = 0; f < 30 * 8 && !GM.isShowingTutorial; f++)
+				frame();
+			Assert.True(GM.isShowingTutorial);
+			string tip = text(GM, "txtTutorial");
+			float timer = monsterTimer;
+			Monster.STATE state = monster.state;
+			run("wait 2");
+			Assert.Equal(timer, monsterTimer);
+			Assert.Equal(state, monster.state);
+			Assert.Contains("goTutorial/txtTutorial: " + tip, screen);
+			int shown = member<int>(GM, "tutorialShown");
+			Assert.False(player.tutorialPlayeds[shown]);
+			run("key Mouse0");
+			Assert.True(player.tutorialPlayeds[shown]);
+			Assert.DoesNotContain(tip, screen);
+
+			fight(() => monster.state == Monster.STATE.rest || monster.state == Monster.STATE.idle);
+			float hp = monsterHp;
+			frame(KeyCode.D);
+			fight(() => monsterHp < hp);
+			Assert.Contains("FloatingTextManager/SimpleFloatingText_", screen);
+			Assert.Contains(": " + GM.numString(hp - monsterHp), screen);
+
+			fight(() => monster.level == 2);
+			Assert.True(GM.bounty > 0);
+			Assert.Equal(GM.bounty, GM.gold);
+			Assert.Contains("Monster/txtBounty: credit : " + GM.numString(GM.bounty), screen);
+			Assert.Contains("Monster/name: Lv.2 ", screen);
+			Assert.Equal(2, GM.lastStage);
+			noErrors();
+		}
+	}
+}
