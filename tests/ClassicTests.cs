@@ -268,6 +268,15 @@ namespace Tests
 			Assert.Equal(GameManager.STATE.battle, GM.state);
 		}
 
+		/// <summary>The combo attack (up, down, front) that starts when the monster's timer runs out, or -1:
+		/// a combo hits as it starts, so the dodge comes before.</summary>
+		static int nextSpecial()
+		{
+			int n = member<int>(monster, "specialCount") - (monster.state == Monster.STATE.specialCharge ? 1 : 2);
+			bool last = monster.state == Monster.STATE.specialCharge ? member<int>(monster, "warnCount") == 1 : monster.state >= Monster.STATE.specialAttack_up && monster.state <= Monster.STATE.specialAttack_front;
+			return last && n >= 0 ? (int)member<Monster.SPECIAL[]>(monster, "specials")[n] : -1;
+		}
+
 		/// <summary>Plays as a player would until _done: taps tutorials away, dodges each attack in its last frame,
 		/// counters on a chance, attacks while the monster rests.</summary>
 		static void fight(Func<bool> _done, float _seconds = 60f)
@@ -279,8 +288,8 @@ namespace Tests
 					frame(KeyCode.Mouse0);
 				else if (isAttacking && player.state == Player.STATE.idle && monsterTimer < 0.05f)
 					frame(dodges[monster.state - Monster.STATE.attack1]);
-				else if (monster.state >= Monster.STATE.specialAttack_up && monster.state <= Monster.STATE.specialAttack_front && player.state == Player.STATE.idle && monsterTimer < 0.05f)
-					frame(new[] { KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.LeftArrow }[monster.state - Monster.STATE.specialAttack_up]);
+				else if (nextSpecial() >= 0 && player.state == Player.STATE.idle && monsterTimer < 0.05f)
+					frame(new[] { KeyCode.DownArrow, KeyCode.UpArrow, KeyCode.LeftArrow }[nextSpecial()]);
 				else if (player.state == Player.STATE.chance)
 					frame(KeyCode.Q);
 				else if ((monster.state == Monster.STATE.rest || monster.state == Monster.STATE.idle || monster.state == Monster.STATE.missed || monster.state == Monster.STATE.stunned)
@@ -328,6 +337,120 @@ namespace Tests
 			Assert.Contains("Monster/txtBounty: credit : " + GM.numString(GM.bounty), screen);
 			Assert.Contains("Monster/name: Lv.2 ", screen);
 			Assert.Equal(2, GM.lastStage);
+			noErrors();
+		}
+
+		[Fact]
+		public void EachAttackPatternMissesOnlyTheMatchingDodgeAndPerfectTimingIsJust()
+		{
+			toBattle();
+			KeyCode[] keys = { KeyCode.UpArrow, KeyCode.DownArrow, KeyCode.LeftArrow };
+			for (int pattern = 0; pattern < 12; pattern++)
+				foreach (var key in keys)
+				{
+					player.setState(Player.STATE.idle);
+					player.hp = player.hpMax;
+					setField(monster, "missPoint", 0);
+					monster.setState(Monster.STATE.attack1 + pattern);
+					setField(monster, "stateTimer", 0.01f);
+					frame(key);
+					bool dodged = key == dodges[pattern] || (pattern == 0 && key == KeyCode.DownArrow);
+					Assert.True(dodged == (monster.state == Monster.STATE.missed), "pattern " + pattern + " " + key);
+					Assert.True(dodged == (player.hp == player.hpMax), "pattern " + pattern + " " + key);
+					if (dodged)
+						Assert.Contains(": Just!", screen);
+				}
+			noErrors();
+		}
+
+		[Fact]
+		public void AFullMissBarGivesTheChanceAndACounterStunsTheMonsterWithRage()
+		{
+			toBattle();
+			setField(monster, "missPoint", 99);
+			monster.setState(Monster.STATE.attack1 + 9);
+			setField(monster, "stateTimer", 0.01f);
+			frame(KeyCode.LeftArrow);
+			Assert.Equal(Player.STATE.chance, player.state);
+			Assert.Contains("fxChance/fx_chance: COUNTERATTACK NOW!", screen);
+			run("key E");
+			Assert.Equal(Monster.STATE.stunned, monster.state);
+			Assert.Contains("fxRage/fx_rage: R A G E !!!", screen);
+			Assert.DoesNotContain("COUNTERATTACK NOW!", screen);
+			float hp = monsterHp;
+			run("wait 0.5");
+			Assert.True(monsterHp < hp);
+			hp = monsterHp;
+			run("key D", "wait 0.5");
+			Assert.True(monsterHp < hp);
+			Assert.Equal(Player.STATE.idle, player.state);
+			noErrors();
+		}
+
+		[Fact]
+		public void SkillsWorkThenCoolDown()
+		{
+			toBattle();
+			player.hp = 10;
+			run("key A");
+			Assert.Equal(40, player.hp);
+			Assert.Contains(": Heal", screen);
+			run("wait 1", "key A");
+			Assert.Equal("error", sfx);
+			Assert.Equal(40, player.hp);
+			Assert.Equal(44, player.skillTimer_1, 0);
+
+			toUpgrade();
+			run("key Escape", "wait 1");
+			player.IsUnlockeds[2] = true;
+			player.tutorialPlayeds = new[] { true, true, true, true, true };
+			run("call HeroScene onItem 2", "call HeroScene onSelect", "wait 1", "call UpgradeScene onBattle true", "wait 1.1");
+			Assert.Equal(Player.SKILL.stun, player.skill_2);
+			run("key W");
+			Assert.Equal(Monster.STATE.stunned, monster.state);
+			Assert.Equal(60, player.skillTimer_2, 1);
+			noErrors();
+		}
+
+		[Fact]
+		public void EveryFifthLevelIsABossAndEveryTenthHitsInCombos()
+		{
+			toBattle();
+			for (int level = 1; level <= 40; level++)
+			{
+				monster.init(level);
+				Assert.Equal(level % 5 == 0, monster.isBoss);
+			}
+			monster.init(10);
+			Assert.Contains("Monster/name: Lv.10 Giant", screen);
+			fight(() => monster.state == Monster.STATE.specialCharge, 90);
+			Assert.Equal(2, member<int>(monster, "warnCount"));
+			int hits = 0;
+			float last = 0f;
+			fight(() =>
+			{
+				if (monsterTimer > last && monster.state >= Monster.STATE.specialAttack_up && monster.state <= Monster.STATE.specialAttack_front)
+					hits++;
+				last = monsterTimer;
+				return monster.state == Monster.STATE.idle;
+			});
+			Assert.Equal(2, hits);
+			Assert.Equal(player.hpMax, player.hp);
+			Assert.Equal(0, member<int>(monster, "specialHit"));
+			noErrors();
+		}
+
+		[Fact]
+		public void TheHerosDeathEndsInTheResult()
+		{
+			toBattle();
+			player.hp = 1;
+			for (int f = 0; f < 30 * 20 && player.state != Player.STATE.dead; f++)
+				frame();
+			Assert.Equal(Player.STATE.dead, player.state);
+			run("wait 2.1");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			Assert.Contains("txtTitle: GAME OVER", screen);
 			noErrors();
 		}
 	}
