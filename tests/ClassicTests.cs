@@ -453,5 +453,207 @@ namespace Tests
 			Assert.Contains("txtTitle: GAME OVER", screen);
 			noErrors();
 		}
+
+		static bool shown(string _popup) { return member<Animator>(ResultScene.instance, _popup).gameObject.activeSelf; }
+
+		static void until(Func<bool> _done, float _seconds = 20f)
+		{
+			for (float t = 0f; !_done(); t += Program.frameTime)
+			{
+				Assert.True(t < _seconds, "timed out");
+				frame();
+			}
+		}
+
+		// step 7
+		[Fact]
+		public void ClearingStageTenUnlocksHeroesAndAnArtifactAndTheResultIsSaved()
+		{
+			toBattle();
+			GM.itemLevels[0] = 100;
+			GM.updatePlayerStat();
+			monster.init(10);
+			fight(() => monster.level == 11);
+			Assert.Equal(1, player.dia);
+			run("key Escape", "call GameManager onGiveup", "wait 2.1");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			Assert.Contains("txtTitle: VICTORY!", screen);
+			Assert.Contains("detail_gold: " + GM.numString(GM.bounty) + " credit earned.", screen);
+			Assert.Contains("txtGameTip: " + player.deathTip, screen);
+			Assert.NotEqual("", player.deathTip);
+
+			until(() => shown("popupClear"));
+			Assert.Contains("txtPopClear: Stage 10 Clear!", screen);
+			until(() => shown("popupNewHero"));
+			Assert.Contains("txtNewHero: Warrior", screen);
+			Assert.True(player.IsUnlockeds[1]);
+			until(() => screen.Contains("Colosseum Unlocked!"));
+			Assert.True(player.IsUnlockeds[6] && player.IsUnlockeds[11]);
+			Assert.False(player.IsUnlockeds[2]);
+			until(() => shown("popupSelectArtifact"));
+			run("call ResultScene onSelect 2", "call ResultScene onPickupConfirm", "wait 0.1");
+			var picked = player.artifacts[0];
+			Assert.NotEqual(Player.ARTIFACT.none, picked);
+			Assert.True(shown("popupNewArtifact"));
+			Assert.Equal(1, player.artifactLevels[0]);
+			run("key Escape", "wait 1");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			// the "is it fun?" and "rate us" popups: Escape answers no
+			until(() => GM.getFocusedUI() == GameManager.UI_FOCUS.popupInduce);
+			run("key Escape", "wait 0.2");
+			until(() => GM.getFocusedUI() == GameManager.UI_FOCUS.popupInduce);
+			run("key Escape");
+			until(() => member<bool>(ResultScene.instance, "popupDone"));
+			run("key Escape", "wait 1");
+			Assert.Equal(GameManager.STATE.upgrade, GM.state);
+			Assert.Contains("Text_sub: Stage 11", screen);
+
+			float gold = GM.gold;
+			start(_keepSave: true);
+			run("wait 1");
+			Assert.Equal(11, player.saveStats[0].lastStage);
+			Assert.Equal(gold, player.saveStats[0].gold);
+			Assert.True(player.saveStats[0].stageClears[0]);
+			Assert.Equal(picked, player.artifacts[0]);
+			Assert.True(player.IsUnlockeds[1]);
+			Assert.Equal(1, player.dia);
+			Assert.True(GM.isColosseumOpened);
+			noErrors();
+		}
+
+		/// <summary>The result of a battle from stage _from that reached _last, seen up to the artifact pick.</summary>
+		static void toArtifactPick(int _from, int _last)
+		{
+			if (GM == null || GM.state != GameManager.STATE.upgrade)
+				toUpgrade();
+			player.isPassedInduce_1 = player.isPassedInduce_2 = player.isPassedInduce_3 = player.isPassedInduce_4 = true;
+			GM.lastLastStage = _from;
+			GM.lastStage = _last;
+			GM.setState(GameManager.STATE.result);
+			until(() => shown("popupSelectArtifact"), 60f);
+		}
+
+		static void continueResult()
+		{
+			until(() => member<bool>(ResultScene.instance, "popupDone"));
+			run("call ResultScene onContinue");
+			Assert.Equal(GameManager.STATE.upgrade, GM.state);
+		}
+
+		[Fact]
+		public void WithAllSlotsTakenANewArtifactCostsGemsForASlotOrADiscard()
+		{
+			toArtifactPick(11, 11);
+			for (int i = 0; i < 5; i++)
+			{
+				player.artifacts[i] = Player.ARTIFACT.ApostleSword + i;
+				player.artifactLevels[i] = 1;
+			}
+			var pick = member<Player.ARTIFACT[]>(ResultScene.instance, "pickupItems");
+			int other = Array.FindIndex(pick, a => a > Player.ARTIFACT.ApostleBoots);
+			player.dia = 10;
+			run("call ResultScene onSelect " + other, "call ResultScene onPickupConfirm", "wait 0.1");
+			Assert.True(shown("popupTooManyArtifact"));
+			until(() => GM.getFocusedUI() == GameManager.UI_FOCUS.popupDiaPay);
+			Assert.Equal("Pay ♦ 10 to get an additional slot.", text(GM, "txtDiaPay_message"));
+			run("call GameManager onDiaPay", "wait 0.2");
+			Assert.Equal(0, player.dia);
+			Assert.Equal(6, player.artifactSlot);
+			Assert.Equal(1, player.unlockedSlotByDia);
+			Assert.Equal(pick[other], player.artifacts[5]);
+			Assert.True(shown("popupNewArtifact"));
+
+			// the next section: slots full again, no gems: discard one
+			continueResult();
+			toArtifactPick(21, 21);
+			pick = member<Player.ARTIFACT[]>(ResultScene.instance, "pickupItems");
+			other = Array.FindIndex(pick, a => Array.IndexOf(player.artifacts, a) < 0);
+			run("call ResultScene onSelect " + other, "call ResultScene onPickupConfirm");
+			until(() => GM.getFocusedUI() == GameManager.UI_FOCUS.popupDiaPay);
+			Assert.Equal("Pay ♦ 15 to get an additional slot.", text(GM, "txtDiaPay_message"));
+			run("call GameManager onDiaPayLater", "wait 0.2");
+			Assert.True(shown("popupDropArtifact"));
+			run("call ResultScene onDropSelect 0", "call ResultScene onDropConfirm", "wait 0.2");
+			Assert.Equal(pick[other], player.artifacts[0]);
+			Assert.Equal(6, player.artifactSlot);
+			Assert.DoesNotContain(Player.ARTIFACT.ApostleSword, player.artifacts);
+
+			// an artifact owned already goes up a level
+			continueResult();
+			toArtifactPick(31, 31);
+			pick = member<Player.ARTIFACT[]>(ResultScene.instance, "pickupItems");
+			player.artifacts[1] = pick[0];
+			run("call ResultScene onSelect 0", "call ResultScene onPickupConfirm", "wait 0.2");
+			Assert.True(shown("popupUpgradeArtifact"));
+			Assert.Equal(2, player.artifactLevels[1]);
+			noErrors();
+		}
+
+		[Fact]
+		public void AHeroUnlocksWhenItsParentClearsItsStage()
+		{
+			toUpgrade();
+			passTips();
+			player.isPassedInduce_1 = player.isPassedInduce_2 = player.isPassedInduce_3 = true;
+			player.IsUnlockeds[1] = player.IsUnlockeds[6] = player.IsUnlockeds[11] = true;
+			player.saveStats[6].lastStage = 21;
+			player.playerId = 1;
+			GM.getPlayerStat(1);
+			GM.lastLastStage = 11;
+			GM.lastStage = 21;
+			GM.setState(GameManager.STATE.result);
+			// stage 10: the Sorcerer has cleared 20 before
+			until(() => shown("popupNewHero"));
+			Assert.Contains("txtNewHero: Priest", screen);
+			Assert.True(player.IsUnlockeds[7]);
+			Assert.False(player.IsUnlockeds[2]);
+			until(() => shown("popupSelectArtifact"));
+			run("call ResultScene onPickupConfirm");
+			// stage 20, cleared by the Warrior now
+			until(() => screen.Contains("txtPopClear: Stage 20 Clear!"));
+			until(() => shown("popupNewHero"));
+			Assert.Contains("txtNewHero: Soldier", screen);
+			Assert.True(player.IsUnlockeds[2]);
+			Assert.False(player.IsUnlockeds[12]);
+			Assert.False(player.IsUnlockeds[3]);
+			noErrors();
+		}
+
+		// step 8
+		[Fact]
+		public void ClearingStageFortyShowsTheEndingThenTheCreditsThenTheResult()
+		{
+			toBattle();
+			GM.itemLevels[0] = 120;
+			GM.updatePlayerStat();
+			monster.init(40);
+			Assert.Contains("Monster/name: Lv.40 Demonlord", screen);
+			fight(() => GM.state == GameManager.STATE.epilogue);
+			Assert.Equal(41, GM.lastStage);
+			Assert.Contains("EpilogueScene/letters: Argh! The Demonlord fell", screen);
+			Assert.Contains("there stood the Novice.", screen);
+			Assert.DoesNotContain("Monster/", screen);
+			until(() => GM.state == GameManager.STATE.credits, 60f);
+			Assert.True(CreditsScene.instance.gameObject.activeSelf);
+			Assert.False(EpilogueScene.instance.gameObject.activeSelf);
+			run("key Escape", "wait 1.1");
+			Assert.Equal(GameManager.STATE.result, GM.state);
+			Assert.Contains("txtTitle: VICTORY!", screen);
+			noErrors();
+		}
+
+		[Fact]
+		public void TheTitlesCreditsButtonShowsTheCreditsAndReturns()
+		{
+			toTitle();
+			run("call GameManager onCredits", "wait 1");
+			Assert.Equal(GameManager.STATE.credits_fromTitle, GM.state);
+			Assert.True(CreditsScene.instance.gameObject.activeSelf);
+			Assert.DoesNotContain("Classic Mode", screen);
+			run("wait 5", "key Escape", "wait 1.1");
+			Assert.Equal(GameManager.STATE.title, GM.state);
+			Assert.Contains("Classic Mode", screen);
+			noErrors();
+		}
 	}
 }
