@@ -106,7 +106,7 @@ namespace Tests
 				Assert.Equal(6, player.dailyBonusStamp);
 				Assert.Equal(GameManager.UI_FOCUS.popupDailyBonus, GM.getFocusedUI());
 				Assert.Contains("goDailyBonus/popup_dailyBonus_title: Daily Bonus", screen);
-				Assert.Contains("3Gem(s) recieved.", screen);
+				Assert.Contains("goDailyBonus/txtDailyBonus: 3Gem(s) recieved.", screen);
 				Assert.Equal(3, PlayerPrefs.GetInt("dia"));
 
 				run("key Escape", "wait 1", "key Escape", "wait 1", "call GameManager onClassic", "wait 1");
@@ -481,11 +481,14 @@ namespace Tests
 			Assert.Contains("detail_gold: " + GM.numString(GM.bounty) + " credit earned.", screen);
 			Assert.Contains("txtGameTip: " + player.deathTip, screen);
 			Assert.NotEqual("", player.deathTip);
+			Assert.DoesNotContain("Unlocked", screen);
+			Assert.DoesNotContain("Continue", screen);
 
 			until(() => shown("popupClear"));
-			Assert.Contains("txtPopClear: Stage 10 Clear!", screen);
+			Assert.Contains("popupClear/txtPopClear: Stage 10 Clear!", screen);
 			until(() => shown("popupNewHero"));
-			Assert.Contains("txtNewHero: Warrior", screen);
+			Assert.Contains("popupNewHero/txtNewHero: Warrior", screen);
+			Assert.Contains("popupNewHero/ui_result_heroUnlocked: New Hero Unlocked!", screen);
 			Assert.True(player.IsUnlockeds[1]);
 			until(() => screen.Contains("Colosseum Unlocked!"));
 			Assert.True(player.IsUnlockeds[6] && player.IsUnlockeds[11]);
@@ -504,6 +507,8 @@ namespace Tests
 			until(() => GM.getFocusedUI() == GameManager.UI_FOCUS.popupInduce);
 			run("key Escape");
 			until(() => member<bool>(ResultScene.instance, "popupDone"));
+			Assert.Contains("btnContinue/ui_result_continue: Continue", screen);
+			Assert.DoesNotContain("Unlocked", screen);
 			run("key Escape", "wait 1");
 			Assert.Equal(GameManager.STATE.upgrade, GM.state);
 			Assert.Contains("Text_sub: Stage 11", screen);
