@@ -59,6 +59,8 @@ public static class Scene
 		place("StarterPackageManager.txtTimers", "gameManager/GameManager/goTitle/goStarterPackages_{i}"),
 		place("LanguageManager.ui_intro_", "Canvas/IntroScene"),
 		place("LanguageManager.ui_logo_", "gameManager/GameManager/goTitle"),
+		place("LanguageManager.ui_hero_select", "Canvas/HeroScene/btnSelect"),
+		place("LanguageManager.ui_hero_unlock", "Canvas/HeroScene/btnUnlock"),
 		place("LanguageManager.ui_hero_", "Canvas/HeroScene"),
 		place("LanguageManager.ui_artifact_", "Canvas/ArtifactScene"),
 		place("LanguageManager.ui_upgrade_", "Canvas/UpgradeScene"),

@@ -38,8 +38,12 @@ namespace Tests
 			Assert.DoesNotContain("btnItem_29", s);
 			Assert.Contains("detail: Novice - Rating : 50\\n skill : Heal\\n level : 1 - last stage : 1\\n\\n Damage : 15", s);
 
+			Assert.Contains("btnSelect/ui_hero_select: Select", s);
+			Assert.DoesNotContain("ui_hero_unlock", s);
+
 			run("call HeroScene onItem 1");
 			Assert.Contains("Clear stage 10 with\\n\\n     Novice", screen);
+			Assert.DoesNotContain("ui_hero_select", screen);
 			run("call HeroScene onSelect");
 			Assert.Equal("error", sfx);
 			Assert.Equal(GameManager.STATE.selectHero, GM.state);
@@ -50,6 +54,7 @@ namespace Tests
 			Assert.Contains("70", text(GM, "txtDiaPay_message"));
 			run("call GameManager onDiaPayLater", "call HeroScene onItem 4", "call HeroScene onUnlock");
 			Assert.Contains("only be unlocked\\n with ♦", screen);
+			Assert.Contains("btnUnlock/ui_hero_unlock: Unlock", screen);
 			Assert.Contains("♦ 35", text(GM, "txtDiaPay_message"));
 			player.dia = 40;
 			run("call GameManager onDiaPay");
