@@ -537,6 +537,7 @@ namespace Tests
 			if (GM == null || GM.state != GameManager.STATE.upgrade)
 				toUpgrade();
 			player.isPassedInduce_1 = player.isPassedInduce_2 = player.isPassedInduce_3 = player.isPassedInduce_4 = true;
+			UnityEngine.Random.InitState(_last);
 			GM.lastLastStage = _from;
 			GM.lastStage = _last;
 			GM.setState(GameManager.STATE.result);
