@@ -114,7 +114,16 @@ namespace Tests
 				Assert.Contains("goDailyBonus/txtDailyBonus: 3Gem(s) recieved.", screen);
 				Assert.Equal(3, PlayerPrefs.GetInt("dia"));
 
-				run("key Escape", "wait 1", "key Escape", "wait 1", "call GameManager onClassic", "wait 1");
+				run("key Escape", "wait 1");
+				Assert.Equal(GameManager.UI_FOCUS.none, GM.getFocusedUI());
+				Assert.DoesNotContain("goDailyBonus", screen);
+
+				// the same day, after a restart
+				start(_keepSave: true);
+				Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + port);
+				run("wait 1", "key Escape", "wait 2");
+				passTips();
+				run("call GameManager onClassic", "wait 1");
 				Assert.Equal(3, player.dia);
 				Assert.DoesNotContain("goDailyBonus", screen);
 				Assert.Equal(GameManager.UI_FOCUS.none, GM.getFocusedUI());
