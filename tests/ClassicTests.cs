@@ -51,7 +51,7 @@ namespace Tests
 			Assert.Contains("Paladin summon-cards : 0", screen);
 
 			run("call HeroScene onItem 5", "call HeroScene onUnlock");
-			Assert.Contains("70", text(GM, "txtDiaPay_message"));
+			Assert.Contains("♦ 70", text(GM, "txtDiaPay_message"));
 			run("call GameManager onDiaPayLater", "call HeroScene onItem 4", "call HeroScene onUnlock");
 			Assert.Contains("only be unlocked\\n with ♦", screen);
 			Assert.Contains("btnUnlock/ui_hero_unlock: Unlock", screen);
