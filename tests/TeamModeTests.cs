@@ -307,14 +307,17 @@ namespace Tests
 			run("call GameManager onRaid", "wait 7.5");
 			var pickup = read<Player.ARTIFACT>(TE, "pickup");
 			Assert.Contains("txtDiaPay_message: Pay ♦ 10 to get an additional slot.", screen);
-			run("call GameManager onDiaPayLater", "wait 0.5");
+			run("key Escape", "wait 0.5");
+			Assert.DoesNotContain("goDiaPayPopup", screen);
 			Assert.Contains("popupDropArtifact/popup_raid_drop_title: Select One to Discard", screen);
 			run("call TeamEditScene onSelectToDrop 2", "call TeamEditScene onConfirmToDrop", "wait 1");
 			Assert.Equal(pickup, player.artifacts[2]);
 			Assert.Equal(5, player.artifactSlot);
 			Assert.DoesNotContain("DropArtifact", screen);
+			run("wait 4");
+			Assert.Equal(GameManager.UI_FOCUS.main, GM.getFocusedUI());
 
-			run("wait 4", "call TeamEditScene onBack", "wait 1");
+			run("call TeamEditScene onBack", "wait 1");
 			GM.isRaidCleared = true;
 			UnityEngine.Random.InitState(6);
 			run("call GameManager onRaid", "wait 7.5");

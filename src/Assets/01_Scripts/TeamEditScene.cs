@@ -651,7 +651,7 @@ public class TeamEditScene : MonoBehaviour
 			}
 			else if (isDiaPopupOpened)
 			{
-				onPayForSlotLater();
+				GM.hideDiaPayPopup ();
 			}
 			else if (GM.getFocusedUI () == GameManager.UI_FOCUS.popupShop)
 			{
