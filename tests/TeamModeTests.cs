@@ -89,6 +89,7 @@ namespace Tests
 			ready(29, true);
 			player.IsUnlockeds[28] = false;
 			player.saveStats[3].lv_damage = 5;
+			UnityEngine.Random.InitState(4);
 			run("call GameManager onColosseum");
 			Assert.Contains("txtMessagePopup: Colosseum & Raid are ready.", screen);
 			Assert.Contains("items_waiting/btnHero_3/nt_level: lv.5", screen);
@@ -412,13 +413,16 @@ namespace Tests
 		public void TicketsAndTodaysHeroesComeBackEachDay()
 		{
 			ready();
-			PlayerPrefs.SetInt("colosseumPlayCount", 7);
+			PlayerPrefs.SetInt("colosseumPlayCount", 30);
 			PlayerPrefs.SetString("lastColosseumRefillTime", date(0));
 			PlayerPrefs.SetInt("raidPlayCount", 4);
 			PlayerPrefs.SetString("lastRaidRefillTime", date(-86400));
 			enter("Colosseum");
-			Assert.Contains("resource_tickect: 23 / 30", screen);
+			Assert.Contains("resource_tickect: 0 / 30", screen);
 			Assert.Equal(new[] { 5, 6, 7 }, GM.todaysHeroes);
+			party(1, 2, 3);
+			run("call TeamEditScene onSelect");
+			Assert.Equal(GameManager.STATE.colosseum, GM.state);
 
 			run("call TeamEditScene onBack", "wait 1");
 			PlayerPrefs.SetString("lastTodaysHeroPickTime", date(-86400));
