@@ -84,6 +84,23 @@ namespace Tests
 		static int todaysCardHero { get { return new[] { 16, 18, 21, 24, 25, 16, 16 }[(int)DateTime.Now.DayOfWeek]; } }
 
 		[Fact]
+		public void ModesOpenFromTheTitleOnceThreeHeroesAreReady()
+		{
+			ready(2);
+			run("call GameManager onColosseum");
+			Assert.Equal(GameManager.STATE.title, GM.state);
+			Assert.Contains("txtMessagePopup: At least 3 heroes needed.", screen);
+			player.IsUnlockeds[2] = true;
+			run("call GameManager onRaid");
+			Assert.Contains("txtMessagePopup: 3 heroes who cleared stage 40 needed.", screen);
+			enter("Colosseum");
+			run("call TeamEditScene onBack", "wait 1");
+			player.saveStats[2].lastStage = 41;
+			enter("Raid");
+			Assert.True(GM.isColosseumOpened && GM.isRaidOpened);
+		}
+
+		[Fact]
 		public void TeamScreenListsHeroesAndShowsTodaysHeroesCardAndTickets()
 		{
 			ready(29, true);
