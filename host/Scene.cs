@@ -122,7 +122,6 @@ public static class Scene
 		place("GameManager.txtTutorial", "gameManager/GameManager/goTutorial"),
 		place("GameManager.txtOption", "gameManager/GameManager/goPausePopup"),
 		place("GameManager.txtFxBounty", "gameManager/GameManager/fxVictory"),
-		place("InduceManager.txt", "managers/InduceManager/goPopup"),
 	};
 
 	/// <summary>Objects the scene holds inactive: texts that no screen of this build shows.</summary>
@@ -150,7 +149,7 @@ public static class Scene
 		Engine.loading = true;
 		instances = new Dictionary<Type, MonoBehaviour>();
 		// the project's script execution order: StarterPackageManager takes the back key before UpgradeScene asks it (checkBack)
-		Engine.awakeOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : _mb is StarterPackageManager ? 2 : 3;
+		Engine.executionOrder = _mb => _mb is DebugManager ? 0 : _mb is CheatManager ? 1 : _mb is StarterPackageManager ? 2 : 3;
 
 		var canvas = new GameObject("Canvas");
 		foreach (var t in screens)
