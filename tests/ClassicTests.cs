@@ -1,8 +1,5 @@
 using System;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
-using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 using static Tests.Game;
@@ -82,27 +79,10 @@ namespace Tests
 			run("key Escape", "wait 1");
 			Assert.Equal(GameManager.STATE.title, GM.state);
 
-			var listener = new HttpListener();
-			int port = freePort();
-			listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
-			listener.Start();
 			string date = "Wed, 08 Feb 2017 17:25:27 GMT";
-			Task.Run(() =>
-			{
-				while (listener.IsListening)
-				{
-					try
-					{
-						var c = listener.GetContext();
-						c.Response.Headers.Add("Date", date);
-						c.Response.Close();
-					}
-					catch (Exception) { }
-				}
-			});
+			var server = dateServer(date);
 			try
 			{
-				Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + port);
 				DateTime day = DateTime.Parse(date).Date;
 				player.dailyBonusDate = day.AddDays(-1);
 				player.dailyBonusStamp = 5;
@@ -120,7 +100,7 @@ namespace Tests
 
 				// the same day, after a restart
 				start(_keepSave: true);
-				Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + port);
+				useServer(server);
 				run("wait 1", "key Escape", "wait 2");
 				passTips();
 				run("call GameManager onClassic", "wait 1");
@@ -130,18 +110,9 @@ namespace Tests
 			}
 			finally
 			{
-				listener.Stop();
+				server.Stop();
 			}
 			noErrors();
-		}
-
-		static int freePort()
-		{
-			var l = new TcpListener(IPAddress.Loopback, 0);
-			l.Start();
-			int port = ((IPEndPoint)l.LocalEndpoint).Port;
-			l.Stop();
-			return port;
 		}
 
 		// step 3

@@ -1,6 +1,9 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -46,6 +49,36 @@ namespace Tests
 			passTips();
 			run("call GameManager onClassic", "wait 1", "call HeroScene onSelect", "wait 1");
 			Assert.Equal(GameManager.STATE.upgrade, GM.state);
+		}
+
+		/// <summary>A web server on this machine that answers every request with the date (today's, or _date); TH_WWW_SERVER points at it.</summary>
+		public static TcpListener dateServer(string _date = null)
+		{
+			var listener = new TcpListener(IPAddress.Loopback, 0);
+			listener.Start();
+			useServer(listener);
+			Task.Run(() =>
+			{
+				try
+				{
+					while (true)
+						using (var client = listener.AcceptTcpClient())
+						{
+							var stream = client.GetStream();
+							new StreamReader(stream).ReadLine();
+							var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + (_date ?? DateTime.UtcNow.ToString("r")) + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+							stream.Write(answer, 0, answer.Length);
+						}
+				}
+				catch (SocketException) { }
+			});
+			return listener;
+		}
+
+		/// <summary>Points the game's web requests at the server (again, after a restart).</summary>
+		public static void useServer(TcpListener _server)
+		{
+			Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + ((IPEndPoint)_server.LocalEndpoint).Port);
 		}
 
 		public static string run(params string[] _commands)

@@ -1,8 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Net;
-using System.Net.Sockets;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using UnityEngine;
@@ -456,30 +454,6 @@ namespace Tests
 			Assert.Contains("[social] leaderboard", output("call NpManager openLeaderboard"));
 			Assert.Contains("[twitter] sign-in", output("call NpManager tweet"));
 			noErrors();
-		}
-
-		/// <summary>A web server on this machine that answers every request with today's date (the daily bonus asks it).</summary>
-		static TcpListener dateServer()
-		{
-			var listener = new TcpListener(IPAddress.Loopback, 0);
-			listener.Start();
-			Environment.SetEnvironmentVariable("TH_WWW_SERVER", "http://127.0.0.1:" + ((IPEndPoint)listener.LocalEndpoint).Port);
-			System.Threading.Tasks.Task.Run(() =>
-			{
-				try
-				{
-					while (true)
-						using (var client = listener.AcceptTcpClient())
-						{
-							var stream = client.GetStream();
-							new StreamReader(stream).ReadLine();
-							var answer = System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nDate: " + DateTime.UtcNow.ToString("r") + "\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
-							stream.Write(answer, 0, answer.Length);
-						}
-				}
-				catch (SocketException) { }
-			});
-			return listener;
 		}
 
 		/// <summary>The tip shows each page in turn, a tap moves on, and after the last it is passed for good.</summary>
