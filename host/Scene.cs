@@ -334,7 +334,6 @@ public static class Scene
 		return instances.Values.SelectMany(m => m.GetComponentsInChildren<MonoBehaviour>(true)).FirstOrDefault(_type.IsInstanceOfType);
 	}
 
-
 	/// <summary>Every active, non-empty Text with its object path: what the screen shows.</summary>
 	public static string show()
 	{
