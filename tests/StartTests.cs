@@ -7,7 +7,7 @@ namespace Tests
 	public class StartTests
 	{
 		[Fact]
-		public void IntroTypesTheStoryThenSkipLeadsThroughTheLogoToTheTitle()
+		public void IntroTypesTheStoryThenSkipLeadsThroughTheLogoToTheTitleThenTheDailyBonus()
 		{
 			start();
 			run("wait 3");
@@ -22,6 +22,12 @@ namespace Tests
 			Assert.Contains("Colosseum", screen);
 			Assert.Contains("Raid", screen);
 			Assert.DoesNotContain("IntroScene", screen);
+
+			// started as the README says (no TH_WWW_SERVER): the stand-in tells today's date
+			System.Environment.SetEnvironmentVariable("TH_WWW_SERVER", null);
+			run("call GameManager onClassic", "wait 2");
+			Assert.Contains("Canvas/HeroScene/goDailyBonus/txtDailyBonus: 1Gem(s) recieved.", screen);
+			Assert.Contains("resource_dia: ♦ 1", screen);
 			noErrors();
 		}
 

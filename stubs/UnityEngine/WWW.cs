@@ -1,5 +1,6 @@
-// Stand-in for Unity's WWW: a real HTTP GET. The setting TH_WWW_SERVER (default http://127.0.0.1:8765) replaces
-// the scheme and host of every request, since this machine has no internet. Response header keys are upper-case.
+// Stand-in for Unity's WWW. This machine has no internet: without the setting TH_WWW_SERVER it answers every request
+// itself, as the game's web server would (success, a DATE header with this machine's time, an empty text); with it,
+// a real HTTP GET to that server, whose scheme and host replace the request's. Response header keys are upper-case.
 // A coroutine that yields a WWW waits for the answer (at most 5 s). Not Unity's code.
 using System;
 using System.Collections.Generic;
@@ -21,10 +22,17 @@ namespace UnityEngine
 
 		public WWW(string _url)
 		{
-			var server = Environment.GetEnvironmentVariable("TH_WWW_SERVER") ?? "http://127.0.0.1:8765";
-			var uri = new Uri(_url);
-			url = server.TrimEnd('/') + uri.PathAndQuery;
+			var server = Environment.GetEnvironmentVariable("TH_WWW_SERVER");
 			responseHeaders = new Dictionary<string, string>();
+			if (server == null)
+			{
+				url = _url;
+				responseHeaders["DATE"] = DateTime.UtcNow.ToString("r");
+				text = "";
+				task = Task.CompletedTask;
+				return;
+			}
+			url = server.TrimEnd('/') + new Uri(_url).PathAndQuery;
 			task = fetch();
 		}
 
