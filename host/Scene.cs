@@ -121,7 +121,6 @@ public static class Scene
 		place("GameManager.txtDiaPay_", "gameManager/GameManager/goDiaPayPopup"),
 		place("GameManager.txtTutorial", "gameManager/GameManager/goTutorial"),
 		place("GameManager.txtOption", "gameManager/GameManager/goPausePopup"),
-		place("GameManager.txtFxBounty", "gameManager/GameManager/fxVictory"),
 	};
 
 	/// <summary>Objects the scene holds inactive: texts that no screen of this build shows.</summary>
@@ -334,7 +333,8 @@ public static class Scene
 		return instances.Values.SelectMany(m => m.GetComponentsInChildren<MonoBehaviour>(true)).FirstOrDefault(_type.IsInstanceOfType);
 	}
 
-	/// <summary>Every active, non-empty Text with its object path: what the screen shows.</summary>
+	/// <summary>Every active, non-empty Text with its object path, then every active Animator's last played state
+	/// but the ..._none ones: what the screen shows.</summary>
 	public static string show()
 	{
 		var sb = new StringBuilder();
@@ -342,6 +342,10 @@ public static class Scene
 			foreach (var text in go.GetComponentsInChildren<Text>())
 				if (text.enabled && !string.IsNullOrEmpty(text.text))
 					sb.Append(pathOf(text.transform)).Append(": ").AppendLine(text.text.Replace("\n", "\\n"));
+		foreach (var go in roots.Values)
+			foreach (var animator in go.GetComponentsInChildren<Animator>())
+				if (animator.enabled && animator.lastPlayed != null && !animator.lastPlayed.EndsWith("_none"))
+					sb.Append(pathOf(animator.transform)).Append(": ").AppendLine(animator.lastPlayed);
 		return sb.ToString().TrimEnd();
 	}
 
