@@ -193,6 +193,7 @@ namespace Tests
 			toUpgrade();
 			player.heart = 0;
 			player.dia = 3;
+			player.saveStats[0].lastStage = 15;
 			run("call UpgradeScene onBattle true");
 			Assert.Equal(GameManager.STATE.upgrade, GM.state);
 			Assert.Equal("Pay ♦ 3 instead of ♥ 1.", text(GM, "txtDiaPay_message"));
@@ -200,6 +201,16 @@ namespace Tests
 			Assert.Equal(0, player.dia);
 			Assert.Equal(0, player.heart);
 			Assert.Equal(GameManager.STATE.wait, GM.state);
+			Assert.Equal(11, Monster.instance.level);
+
+			// stage by stage, paid with gems: from stage 1
+			toUpgrade();
+			player.heart = 0;
+			player.dia = 3;
+			player.saveStats[0].lastStage = 15;
+			run("call UpgradeScene onBattle false", "call GameManager onDiaPay");
+			Assert.Equal(GameManager.STATE.wait, GM.state);
+			Assert.Equal(1, Monster.instance.level);
 			noErrors();
 		}
 
@@ -343,7 +354,10 @@ namespace Tests
 					Assert.True(dodged == (monster.state == Monster.STATE.missed), "pattern " + pattern + " " + key);
 					Assert.True(dodged == (player.hp == player.hpMax), "pattern " + pattern + " " + key);
 					if (dodged)
+					{
 						Assert.Contains(": Just!", screen);
+						Assert.Equal("player_evaded_" + (key == KeyCode.UpArrow ? "up" : key == KeyCode.DownArrow ? "down" : "back"), member<Animator>(player, "anim").lastPlayed);
+					}
 				}
 			noErrors();
 		}
@@ -357,6 +371,7 @@ namespace Tests
 			setField(monster, "stateTimer", 0.01f);
 			frame(KeyCode.LeftArrow);
 			Assert.Equal(Player.STATE.chance, player.state);
+			Assert.Equal("player_evaded_back", member<Animator>(player, "anim").lastPlayed);
 			Assert.Contains("fxChance/fx_chance: COUNTERATTACK NOW!", screen);
 			run("key E");
 			Assert.Equal(Monster.STATE.stunned, monster.state);
@@ -369,6 +384,13 @@ namespace Tests
 			run("key D", "wait 0.5");
 			Assert.True(monsterHp < hp);
 			Assert.Equal(Player.STATE.idle, player.state);
+
+			// a combo's hit dodged just in time fills the bar too: the monster stays missed
+			setField(monster, "missPoint", 95);
+			player.setState(Player.STATE.down);
+			monster.setState(Monster.STATE.specialAttack_up);
+			Assert.Equal(Player.STATE.chance, player.state);
+			Assert.Equal(Monster.STATE.missed, monster.state);
 			noErrors();
 		}
 
@@ -398,6 +420,42 @@ namespace Tests
 		}
 
 		[Fact]
+		public void ArmorTakesFromAHitAndTheMonstersAuraAndBleedingStopWhenCalledOff()
+		{
+			toBattle();
+			monster.setState(Monster.STATE.stunned);
+			setField(monster, "stateTimer", 100f);
+			setField(monster, "armor", 50f);
+			setField(monster, "hp", 1000f);
+			monster.getHit(100f, 0f, false, false, true);
+			Assert.Equal(1000f - 51f, monsterHp);
+
+			var useSkill = typeof(Monster).GetMethod("useSkill", BindingFlags.Instance | BindingFlags.NonPublic);
+			setField(monster, "hp", 1f);
+			useSkill.Invoke(monster, new object[] { Monster.SKILL.healingAura });
+			float hp = monsterHp;
+			Assert.True(hp > 1f);
+			monster.stopHealingAura();
+			run("wait 2");
+			Assert.Equal(hp, monsterHp);
+
+			// poison stops it too
+			useSkill.Invoke(monster, new object[] { Monster.SKILL.healingAura });
+			monster.getHit(10f, 0f, false, false, true, Player.SKILL.poison);
+			hp = monsterHp;
+			run("wait 2");
+			Assert.Equal(hp, monsterHp);
+
+			useSkill.Invoke(monster, new object[] { Monster.SKILL.bleeding });
+			float playerHp = player.hp;
+			Assert.True(playerHp < player.hpMax);
+			monster.stopGivingPoison();
+			run("wait 2");
+			Assert.True(player.hp >= playerHp);
+			noErrors();
+		}
+
+		[Fact]
 		public void EveryFifthLevelIsABossAndEveryTenthHitsInCombos()
 		{
 			toBattle();
@@ -410,6 +468,7 @@ namespace Tests
 			Assert.Contains("Monster/name: Lv.10 Giant", screen);
 			fight(() => monster.state == Monster.STATE.specialCharge, 90);
 			Assert.Equal(2, member<int>(monster, "warnCount"));
+			setField(monster, "missPoint", 0);	// a full bar would end the combo in a chance
 			int hits = 0;
 			float last = 0f;
 			fight(() =>
@@ -436,6 +495,26 @@ namespace Tests
 			run("wait 2.1");
 			Assert.Equal(GameManager.STATE.result, GM.state);
 			Assert.Contains("txtTitle: GAME OVER", screen);
+			noErrors();
+		}
+
+		[Fact]
+		public void ASaveLoadsAnArtifactHeldTwiceAsOneAndGivesGemsForHeroesUnlockedWithGems()
+		{
+			toTitle();
+			player.artifacts[0] = player.artifacts[1] = Player.ARTIFACT.RingOfTime;
+			player.artifactLevels[0] = 2;
+			player.artifactLevels[1] = 3;
+			player.IsUnlockeds[4] = player.IsUnlockeds[5] = true;
+			player.saveCommonStat();
+			PlayerPrefs.SetInt("isServiced_108_hero", 0);
+			PlayerPrefs.Save();
+			start(_keepSave: true);
+			run("wait 1");
+			Assert.Equal(Player.ARTIFACT.RingOfTime, player.artifacts[0]);
+			Assert.Equal(5, player.artifactLevels[0]);
+			Assert.Equal(Player.ARTIFACT.none, player.artifacts[1]);
+			Assert.Equal(4 + 14, player.dia);
 			noErrors();
 		}
 

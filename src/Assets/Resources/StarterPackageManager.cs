@@ -671,7 +671,6 @@ public class StarterPackageManager : MonoBehaviour {
         popupNewArtifact.gameObject.SetActive(true);
         popupNewArtifact.Play("ui_popNewArtifact", 0, 0);
         popupNewArtifact.transform.SetAsLastSibling(); // Hierarchy에 뒤로 보내서 머리 위에 그려지게
-        checkArtifactCount();
     }
 
     private void checkArtifactCount() {
@@ -741,6 +740,7 @@ public class StarterPackageManager : MonoBehaviour {
                 Player.instance.artifactLevels[i] = 1;
                 break;
             }
+        checkArtifactCount();
     }
 
     private void upgradeArtifact() {

@@ -239,6 +239,7 @@ public class NpManager : MonoBehaviour
 			return;
 		}
 
+		NPBinding.NotificationService.CancelAllLocalNotification();
 		long	_currentFullTime	=	GameManager.instance.timeToFull;
 		
 		if(Player.instance.heart < 9)

@@ -709,7 +709,6 @@ public class ResultScene : MonoBehaviour
         popupNewArtifact.Play("ui_popNewArtifact", 0, 0);
         popupNewArtifact.transform.SetAsLastSibling();
 
-        checkArtifactCount();
     }
 
     private void checkArtifactCount()
@@ -804,6 +803,7 @@ public class ResultScene : MonoBehaviour
                 break;
             }
         }
+        checkArtifactCount();
     }
     void upgradeArtifact()
     {

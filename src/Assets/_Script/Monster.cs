@@ -1195,7 +1195,7 @@ public class Monster : MonoBehaviour
                 SM.playSFX(SoundManager.SFX.skill_0);
 				break;
             case SKILL.healingAura:
-                StartCoroutine(skill_healingAura());
+                StartCoroutine("skill_healingAura");
 				PM.emit_attatched(ParticleManager.PARTICLE.healingAura_mob);
                 SM.playSFX(SoundManager.SFX.skill_0);
 				break;
@@ -1210,12 +1210,12 @@ public class Monster : MonoBehaviour
                 SM.playSFX(SoundManager.SFX.skill_1);
 				break;
             case SKILL.bleeding:
-                StartCoroutine(skill_bleeding());
+                StartCoroutine("skill_bleeding");
 				PM.emit_attatched(ParticleManager.PARTICLE.bleeding_hero);
                 SM.playSFX(SoundManager.SFX.skill_1);
                 break;
             case SKILL.poison:
-                StartCoroutine(skill_bleeding());
+                StartCoroutine("skill_bleeding");
 				PM.emit_attatched(ParticleManager.PARTICLE.poison_hero);
                 SM.playSFX(SoundManager.SFX.skill_1);
 				break;
@@ -1246,7 +1246,7 @@ public class Monster : MonoBehaviour
                 SM.playSFX(SoundManager.SFX.skill_1);
 				break;
             case SKILL.holyAura:
-                StartCoroutine(skill_healingAura());
+                StartCoroutine("skill_healingAura");
                 protectionTimer = 15.0f;
 				PM.emit_attatched(ParticleManager.PARTICLE.healingAura_mob);
 				PM.showMonsterFX(ParticleManager.MONSTER_FX.protection);
@@ -1267,35 +1267,35 @@ public class Monster : MonoBehaviour
                 SM.playSFX(SoundManager.SFX.skill_1);
                 break;
 			case SKILL.transfusion:
-                StartCoroutine(skill_bleeding());
-                StartCoroutine(skill_healingAura());
+                StartCoroutine("skill_bleeding");
+                StartCoroutine("skill_healingAura");
 				PM.emit_attatched(ParticleManager.PARTICLE.bleeding_hero);
 				PM.emit_attatched(ParticleManager.PARTICLE.healingAura_mob);
                 SM.playSFX(SoundManager.SFX.skill_0);
 				break;
             case SKILL.curse:
                 player.getVined(6);
-                StartCoroutine(skill_bleeding());
+                StartCoroutine("skill_bleeding");
                 PM.showPlayerFX(ParticleManager.PLAYER_FX.chains);
                 PM.emit_attatched(ParticleManager.PARTICLE.poison_hero);
                 SM.playSFX(SoundManager.SFX.skill_1);
                 break;
             case SKILL.vengeance:
                 player.getHit(UnityEngine.Random.Range(damageMin, damageMax) * skillDamageMulti);
-                StartCoroutine(skill_bleeding());
+                StartCoroutine("skill_bleeding");
                 PM.showPlayerFX(ParticleManager.PLAYER_FX.lightning);
                 PM.emit_attatched(ParticleManager.PARTICLE.bleeding_hero);
                 SM.playSFX(SoundManager.SFX.skill_1);
                 break;
             case SKILL.backStab:
                 player.getHit(UnityEngine.Random.Range(damageMin, damageMax) * skillDamageMulti);
-                StartCoroutine(skill_bleeding());
+                StartCoroutine("skill_bleeding");
                 PM.showPlayerFX(ParticleManager.PLAYER_FX.powerShot);
                 PM.emit_attatched(ParticleManager.PARTICLE.poison_hero);
                 SM.playSFX(SoundManager.SFX.skill_1);
                 break;
             case SKILL.song:
-                StartCoroutine(skill_healingAura());
+                StartCoroutine("skill_healingAura");
                 protectionTimer = 15.0f;
                 PM.emit_attatched(ParticleManager.PARTICLE.healingAura_mob);
                 PM.showMonsterFX(ParticleManager.MONSTER_FX.protection);
@@ -1449,7 +1449,7 @@ public class Monster : MonoBehaviour
 			fx_stunned.SetActive(true);
         }
         else if (_state == STATE.rest) {
-			setStateAnimation(STATE.idle, UnityEngine.Random.Range(1, 2) * 0.5f);
+			setStateAnimation(STATE.idle, UnityEngine.Random.Range(1f, 2f) * 0.5f);
 		}
 		else if (_state == STATE.dead) {
 			setStateAnimation(_state, 1.0f);
@@ -1520,6 +1520,8 @@ public class Monster : MonoBehaviour
 			    (_state == STATE.specialAttack_down && player.state == Player.STATE.up) ||
 			    (_state == STATE.specialAttack_front && player.state == Player.STATE.back)) {
 				getMissed();
+				if (state == STATE.missed)
+					return;
 			} else {
 				giveDamage(1.0f);
                 specialHit++;
@@ -1675,7 +1677,7 @@ public class Monster : MonoBehaviour
 		float _a = armor;
 
 		//	유물 효과로 방어력을 계산한다.
-		_a = 1f - player.getArtifactLevel(Player.ARTIFACT.SteelBreaker) * 0.05f;
+		_a *= 1f - player.getArtifactLevel(Player.ARTIFACT.SteelBreaker) * 0.05f;
             
 		//	데미지가 작아도 10%는 무조건 몬스터에게 들어간다.
 		_d = Mathf.Max(_damage - _a, _damage * 0.1f) + 1.0f;

@@ -1104,10 +1104,11 @@ public class Player : MonoBehaviour
 
         for (int i = 0; i < artifactSlotMax; i++)
         {
-            for (int k = 0; k < artifactSlotMax; k++)
+            for (int k = i + 1; k < artifactSlotMax; k++)
             {
                 if (i != k && artifacts[i] == artifacts[k])
                 {
+                    artifactLevels[i] += artifactLevels[k];
                     artifactLevels[k] = 0;
                 }
             }
@@ -1158,12 +1159,12 @@ public class Player : MonoBehaviour
         {
             for (int i = 0; i < 16; i++)
             {
-                if (IsUnlockeds[i] && unlockStages[i] == 999999)
+                if (IsUnlockeds[i] && unlockStages[i] == unlockState_dia)
                 {
                     dia += 4;
                 }
 
-                if (IsUnlockeds[i] && unlockStages[i] > 999999)
+                if (IsUnlockeds[i] && unlockStages[i] > unlockState_dia)
                 {
                     dia += 14;
                 }
@@ -2098,7 +2099,7 @@ public class Player : MonoBehaviour
             skillTimer_2 -= elapsed;
         }
 
-        if (isPressed_tag && !GM.isShowingTutorial)
+        if (isPressed_tag && !GM.isShowingTutorial && !(isPressed_counter && state == STATE.chance))
         {
             onTag();
         }
@@ -2567,13 +2568,13 @@ public class Player : MonoBehaviour
                 SM.playSFX(SoundManager.SFX.move);
                 break;
             case STATE.evaded:
-                setAnimation(getEvadeString(_state), 1f);
+                setAnimation(getEvadeString(state), 1f);
                 break;
             case STATE.evadedSpecial:
-                setAnimation(getEvadeString(_state), 0.25f, false, 4f);
+                setAnimation(getEvadeString(state), 0.25f, false, 4f);
                 break;
             case STATE.chance:
-                setAnimation(getEvadeString(_state), 1.5f, false, 0.67f);
+                setAnimation(getEvadeString(state), 1.5f, false, 0.67f);
                 FM.showFloatingText("Chance!", -420, transform.position.y + 40, 1);
 
                 GM.showFxChance();
@@ -2717,7 +2718,7 @@ public class Player : MonoBehaviour
 
             if (getArtifactLevel(ARTIFACT.DragonHorn) > 0)
             {
-                monster.getHit(_damage * getArtifactLevel(ARTIFACT.DragonHorn) * 0.05f, _damage * getArtifactLevel(ARTIFACT.ChimaeraHorn) * 0.05f * 0.25f, false, false, true, SKILL.none, false);
+                monster.getHit(_damage * getArtifactLevel(ARTIFACT.DragonHorn) * 0.05f, _damage * getArtifactLevel(ARTIFACT.DragonHorn) * 0.05f * 0.25f, false, false, true, SKILL.none, false);
             }
         }
         else

@@ -80,6 +80,7 @@ public class InterstitialAdsManager : MonoBehaviour
             }
             catch
             {
+                isShowingAds = false;
                 reset();
                 DebugManager.add("Admob error");
             }

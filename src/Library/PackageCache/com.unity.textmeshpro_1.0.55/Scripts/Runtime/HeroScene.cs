@@ -140,6 +140,7 @@ public class HeroScene : MonoBehaviour
 
             checkDailyBonus(dateTime);
         }
+        www.Dispose();
     }
 
     void OnEnable()

@@ -96,6 +96,7 @@ public class IntroScene : MonoBehaviour
 			
 			switch(_l)
 			{
+				case "@":
 				case "\n": _t = typeDelays[_d][3]; break;
 				case ",":    _t = typeDelays[_d][2]; break;
 				case ".":    _t = typeDelays[_d][2]; break;

@@ -173,6 +173,7 @@ public class UpgradeScene : MonoBehaviour
     }
 
     bool isForBattle = false;
+    bool isForBattleFromLastStage = false;
 
     public void onBattle(bool _isFromLastStage)
     {
@@ -188,6 +189,7 @@ public class UpgradeScene : MonoBehaviour
                 int numNeeded = 3;
 
                 isForBattle = true;
+                isForBattleFromLastStage = _isFromLastStage;
                 GM.showDiaPayPopup(numNeeded, 0, 0, 1);
 
                 SM.playSFX(SoundManager.SFX.error);
@@ -527,10 +529,9 @@ public class UpgradeScene : MonoBehaviour
         if (didWatchAds)
         {
             yield return StartCoroutine(showAdDone());
+            GM.initLastAdChargeTime();
+            player.isVideoAdFirstWatched = true;
         }
-
-        GM.initLastAdChargeTime();
-        player.isVideoAdFirstWatched = true;
 
         player.saveEtc();
 
@@ -623,11 +624,12 @@ public class UpgradeScene : MonoBehaviour
     {
         if (isForBattle)
         {
+            isForBattle = false;
             player.heart--;
             player.saveEtc();
             PlayerPrefs.Save();
             updateResource();
-            GM.startBattle(true);
+            GM.startBattle(isForBattleFromLastStage);
             SM.playSFX(SoundManager.SFX.start);
         }
         else
