@@ -1106,7 +1106,7 @@ public class Player : MonoBehaviour
         {
             for (int k = i + 1; k < artifactSlotMax; k++)
             {
-                if (i != k && artifacts[i] == artifacts[k])
+                if (artifacts[i] == artifacts[k])
                 {
                     artifactLevels[i] += artifactLevels[k];
                     artifactLevels[k] = 0;
