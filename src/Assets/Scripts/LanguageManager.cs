@@ -623,7 +623,7 @@ public class LanguageManager : MonoBehaviour
 	private string[][] texts = new string[][]
 	{
 		// English
-		Language_0_Enlgish.strings,
+		Language_0_English.strings,
 
 		// Korean
 		Language_1_Korean.strings,
