@@ -818,7 +818,7 @@ public class Monster : MonoBehaviour
         monsterId = getMobID(level);
 
 		// 레이드, 콜로세움 몬스터의 레벨과 체력을 정하기 위한 작업.
-		if (player.mode != Player.MODE.challenge) {// If Mode is not challenge.
+		if (player.mode != Player.MODE.classic) {// If Mode is not classic.
 
 			// level 값으로 스테이지 레벨이 들어왔음으로 monsterId가 raidMob값과 같을 경우 레이드 모드.
 			if (monsterId < 40) {
@@ -935,12 +935,12 @@ public class Monster : MonoBehaviour
         string m_name = string.Empty;
         if (monsterId < 40) {
             m_name = "Lv." + _level + " " + LanguageManager.instance.getText(
-                (LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.monster_name0 + monsterId),
+                LanguageManager.TEXTKEY.monsterName_beastFlower + monsterId,
                 LanguageManager.LANGUAGE.none
             );
         } else if (monsterId < 66) {
             m_name = "Lv." + _level + " " + LanguageManager.instance.getText(
-                (LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hPet_name0 + (monsterId - 40)),
+                LanguageManager.TEXTKEY.className_newbie + (monsterId - 40),
                 LanguageManager.LANGUAGE.none
             );
         }
@@ -958,7 +958,7 @@ public class Monster : MonoBehaviour
 	}
 
 	int getMobID(int _level) {
-		if (player.mode == Player.MODE.challenge) {// If Mode is challenge.
+		if (player.mode == Player.MODE.classic) {// If Mode is classic.
 			return GM.challengeMobIDs[(level-1) % 40];
 		} else if (player.mode == Player.MODE.colosseum) {
 			return GM.colosseumMobLists[level-1];
@@ -971,7 +971,7 @@ public class Monster : MonoBehaviour
 	float calculateMyBounty (int _level) {
 		int monsterId = getMobID(_level);
 		float result = baseBountys[monsterId] * GM.incomeScale(_level);
-		result *= UnityEngine.Random.Range(8, 13) * 1e-1f;
+		result *= UnityEngine.Random.Range(8, 13) * 0.1f;
 
 		if (_level % 5 == 0) {
 			result *= 1.0f + player.getArtifactLevel(Player.ARTIFACT.ChestOfGreed) * 0.25f;
@@ -1016,11 +1016,11 @@ public class Monster : MonoBehaviour
 
                 if (state == STATE.dead) {
 
-				} else if (isReadyToCharge && (level % 10 == 0 || player.mode != Player.MODE.challenge)) {
+				} else if (isReadyToCharge && (level % 10 == 0 || player.mode != Player.MODE.classic)) {
 					if (vineTimer > 0.0f) {
 						setState(STATE.idle);
 					} else {
-						if (player.mode == Player.MODE.challenge) {
+						if (player.mode == Player.MODE.classic) {
 							chargeToSpecialAttack();
 						} else if (player.mode == Player.MODE.colosseum) {
 							if (skillCoolTimer <= 0.0f) {
@@ -1086,7 +1086,7 @@ public class Monster : MonoBehaviour
                     setState(STATE.attack1 + l);
 				}
             } else {
-                if (stateTimer < 0.5f && !isHintShowing && player.playerId == 0 && player.mode == Player.MODE.challenge && (state >= STATE.attack1) && (state <= STATE.attack1 + numOfAction - 1)) {
+                if (stateTimer < 0.5f && !isHintShowing && player.playerId == 0 && player.mode == Player.MODE.classic && (state >= STATE.attack1) && (state <= STATE.attack1 + numOfAction - 1)) {
                     anim_hint.Play(attackHints[(int)state - 1], 0, 0.0f);
                     isHintShowing = true;
                 }
@@ -1318,7 +1318,7 @@ public class Monster : MonoBehaviour
         }
 
 		skillCoolTimer = skillCoolTimers[(int) _skillId];
-		FM.showFloatingText(LanguageManager.instance.getText(LanguageManager.TEXTKEY.skill_00 + (int) _skillId, LanguageManager.LANGUAGE.English), 0, -120, 2);
+		FM.showFloatingText(LanguageManager.instance.getText(LanguageManager.TEXTKEY.skillName_heal + (int) _skillId, LanguageManager.LANGUAGE.English), 0, -120, 2);
 	}
 
 	//	몬스터의 체력을 회복시킨다.
@@ -1364,7 +1364,7 @@ public class Monster : MonoBehaviour
 	void chargeToSpecialAttack () {
 		GM.checkTutorial(GameManager.TUTORIAL.boss);
 
-		if (player.mode == Player.MODE.challenge) {// If Mode is challenge.
+		if (player.mode == Player.MODE.classic) {// If Mode is classic.
 			if (level % 40 == 10 || level % 40 == 20) {
 				warnCount = 2;
 			} else if (level % 40 == 30) {
@@ -1460,7 +1460,7 @@ public class Monster : MonoBehaviour
 			PM.stopParticle(ParticleManager.PARTICLE.poison);
 			PM.stopMonsterFX(ParticleManager.MONSTER_FX.chains);
 
-			if (player.mode == Player.MODE.challenge) {
+			if (player.mode == Player.MODE.classic) {
 				player.getBounty(bounty);
 				if (level == 10) {
 					NpManager.instance.reportAchievement (NpManager.ACHIEVEMENT.GiantKiller);
@@ -1538,7 +1538,7 @@ public class Monster : MonoBehaviour
 
     public void updateTxtBounty () {
 		string bountyString = string.Empty;
-		if (player.mode == Player.MODE.challenge) {
+		if (player.mode == Player.MODE.classic) {
 			bountyString = LanguageManager.instance.getText(LanguageManager.TEXTKEY.battleScene_ui_bounty, LanguageManager.LANGUAGE.none) + GM.numString(GM.bounty);
 		}
 		txtBounty.text = bountyString;
@@ -1548,7 +1548,7 @@ public class Monster : MonoBehaviour
 
 		int chargeMax = 0;
 
-		if (player.mode == Player.MODE.challenge) {// If Mode is challenge.
+		if (player.mode == Player.MODE.classic) {// If Mode is classic.
 			if (level % 10 > 0) {
 				return;
 			}
@@ -1643,7 +1643,7 @@ public class Monster : MonoBehaviour
             return;
 
 		_px = transform.localPosition.x * 0.5f + 240;
-		_py = base.transform.position.y + 40;
+		_py = transform.position.y + 40;
 
         if (_skill == Player.SKILL.attack && reflectionTimer > 0.0f && !_isByReflection) {
 			player.getHit(_damage * 1.0f, false, true);
@@ -1717,7 +1717,7 @@ public class Monster : MonoBehaviour
 		}
 
         //	몬스터 타격 효과.
-		ParticleManager.PARTICLE PF = (ParticleManager.PARTICLE)(hp > 0 ? 0 : 1);
+		ParticleManager.PARTICLE PF = hp > 0 ? ParticleManager.PARTICLE.hit : ParticleManager.PARTICLE.die;
         if (float.IsNaN(transform.localPosition.x)) {
             _px = transform.localPosition.x * 0.5f + 240;
         }
@@ -1726,8 +1726,8 @@ public class Monster : MonoBehaviour
         }
 		PM.emit(_px, _py, PF);
 
-		GM.cameraShake((GameManager.SHAKE)((hp == 0 || _isFirstCounter ? 2 : _isCounter ? 1 : 0)));
-        SM.playSFX((SoundManager.SFX)(_isFirstCounter ? 11 : 10));
+		GM.cameraShake(hp == 0 || _isFirstCounter ? GameManager.SHAKE.death : _isCounter ? GameManager.SHAKE.strong : GameManager.SHAKE.weak);
+        SM.playSFX(_isFirstCounter ? SoundManager.SFX.critical : SoundManager.SFX.hit);
         if (_isFirstCounter || hp == 0)
             SoundManager.instance.vibrate();
 
@@ -1784,8 +1784,8 @@ public class Monster : MonoBehaviour
 
 		} else {
 			spriteOffset_hero.y = (32 - _spriteNum + 40) * ((float) 1/33);
-			material_hero.SetTextureOffset("_MainTex", spriteOffset_hero);
-			material_inverted_hero.SetTextureOffset("_MainTex", spriteOffset_hero);
+			material_hero.SetTextureOffset(_mainTex, spriteOffset_hero);
+			material_inverted_hero.SetTextureOffset(_mainTex, spriteOffset_hero);
 			renderer.gameObject.SetActive(false);
 			renderer_inverted.gameObject.SetActive(false);
 			renderer_hero.gameObject.SetActive(true);
@@ -1816,7 +1816,7 @@ public class Monster : MonoBehaviour
 
     IEnumerator resetMonster ()
     {
-        if (player.mode == Player.MODE.challenge) {// If Mode is challenge.
+        if (player.mode == Player.MODE.classic) {// If Mode is classic.
             yield return StartCoroutine(coReset_classic());
         } else if (player.mode == Player.MODE.colosseum) {
             yield return StartCoroutine(coReset_colosseum());
@@ -1828,14 +1828,14 @@ public class Monster : MonoBehaviour
 	IEnumerator coReset_classic () {
 		if (level % 10 == 0) {
             if (GM.lastStage < 122) {
-                int _l = (int)level / 10 - 1;
+                int _l = level / 10 - 1;
 
-                int _d = GM.rewardDias[_l];
-                if (_d > 0) {
+                int rewardDia = GM.rewardDias[_l];
+                if (rewardDia > 0) {
                     GM.diaGetPopup.Play("ui_popDiaGet_in", 0, 0.0f);
-                    GM.diaGetPopupText.text = "♦ " + _d + " Get!!";
+                    GM.diaGetPopupText.text = "♦ " + rewardDia + " Get!!";
 
-                    player.dia += _d;
+                    player.dia += rewardDia;
                     player.saveEtc();
                 }
             }
