@@ -84,7 +84,7 @@ public class IM : MonoBehaviour
 
                     float min = Mathf.Min(dist_up, Mathf.Min(dist_down, dist_back));
 
-                    if(min == dist_up && (int)_btn == (int)BTN.up) return true;
+                    if(min == dist_up && _btn == BTN.up) return true;
                     if(min == dist_down && _btn == BTN.down) return true;
                     if(min == dist_back && _btn == BTN.back) return true;
                 }

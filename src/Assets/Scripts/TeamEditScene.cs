@@ -461,15 +461,15 @@ public class TeamEditScene : MonoBehaviour
 		GM.getPlayerStat (cursoredPlayerId);
 
 		Str.clear ();
-		Str.add (LanguageManager.instance.getText (LanguageManager.TEXTKEY._hero + cursoredPlayerId));
+		Str.add (LanguageManager.instance.getText (LanguageManager.TEXTKEY.className_newbie + cursoredPlayerId));
 		Str.add (" : ");
-		Str.add (LanguageManager.instance.getText (LanguageManager.TEXTKEY._armorUp + (int) player.skill_1));
+		Str.add (LanguageManager.instance.getText (LanguageManager.TEXTKEY.skillName_heal + (int) player.skill_1));
 		if (player.baseStats [cursoredPlayerId].skillType_2 != Player.SKILL.none)
-			Str.add (", ", LanguageManager.instance.getText (LanguageManager.TEXTKEY._armorUp + (int) player.skill_2));
+			Str.add (", ", LanguageManager.instance.getText (LanguageManager.TEXTKEY.skillName_heal + (int) player.skill_2));
 		if (player.IsUnlockeds [cursoredPlayerId]) {
-			bool _isStunable = (cursoredPlayerId == GM.todaysHeroes [0] || cursoredPlayerId == GM.todaysHeroes [1] || cursoredPlayerId == GM.todaysHeroes [2]);
+			bool _isTodaysHero = (cursoredPlayerId == GM.todaysHeroes [0] || cursoredPlayerId == GM.todaysHeroes [1] || cursoredPlayerId == GM.todaysHeroes [2]);
 			Str.add ("\n", "Dmg : ", GM.numString (player.damage), 
-				_isStunable ? " x 2" : string.Empty, 
+				_isTodaysHero ? " x 2" : string.Empty, 
 				"   Hp : ", GM.numString (player.hpMax),
 				"   Cri : ", (((int)(player.criRate * 10)) / 10f).ToString (), 
 				"   Reg : ", (((int)(player.regen * 10)) / 10f).ToString ());
@@ -592,8 +592,8 @@ public class TeamEditScene : MonoBehaviour
 	void shuffleEnemy (int[] _list, int _from, int _to)
 	{
 		for (int i=_from; i<=_to; i++) {
-			int _from2 = Random.Range (_from, _to + 1);
-			swap (_list, i, _from2);
+			int _r = Random.Range (_from, _to + 1);
+			swap (_list, i, _r);
 		}
 	}
 
@@ -633,8 +633,8 @@ public class TeamEditScene : MonoBehaviour
 
 		if (isTodaysCardsChecked && isRewardChecked)
 		{
-			if ((state == GameManager.STATE.colosseum && GM.isGameTipPassed [3]) ||
-			    (state == GameManager.STATE.raid && GM.isGameTipPassed [5]))
+			if ((state == GameManager.STATE.colosseum && GM.isGameTipPassed [(int)GameTip.GAMETIP.editColosseumScene]) ||
+			    (state == GameManager.STATE.raid && GM.isGameTipPassed [(int)GameTip.GAMETIP.editRaidScene]))
 				if (!isPackageChecked && StarterPackageManager.instance.checkIfHaveToShow ()) {
 					StarterPackageManager.instance.showPackages ();
 					isPackageChecked = true;
@@ -1122,7 +1122,7 @@ public class TeamEditScene : MonoBehaviour
 
 	public void updateResource ()
 	{
-		resource_dia.text = Str.New ("♦ ", GM.numString ((long)(player.dia)));
+		resource_dia.text = Str.New ("♦ ", GM.numString (player.dia));
 		if (state == GameManager.STATE.colosseum) {
 			resource_tickect.text = Str.New ((colosseumPlayLimit - GM.colosseumPlayCount).ToString(), " / ", colosseumPlayLimit.ToString());
 			resource_honor.text = Str.New (GM.numString (GM.honor), " ", GM.honor <= 1 ? 
@@ -1261,7 +1261,7 @@ public class TeamEditScene : MonoBehaviour
 			payForCooltime_dia += _ts [i] > 0 ? getPayAmountForCooltime (_ts [i]) : 0;
 		}
 
-		txtPopupCooltime_dia.text = Str.New (LanguageManager.instance.getText (LanguageManager.TEXTKEY.popup_payDia_btnPay), "\n<size=9>♦ ", GM.numString ((long)payForCooltime_dia), "</size>");
+		txtPopupCooltime_dia.text = Str.New (LanguageManager.instance.getText (LanguageManager.TEXTKEY.popup_payDia_btnPay), "\n<size=9>♦ ", GM.numString (payForCooltime_dia), "</size>");
 		popupCooltime.SetActive (true);
 		popupCooltime.transform.SetAsLastSibling ();
 		GM.takeFocus (GameManager.UI_FOCUS.popup);
@@ -1364,7 +1364,7 @@ public class TeamEditScene : MonoBehaviour
 	}
 
 	IEnumerator coShowSummonScrollUnlockedAlready() {
-		GM.showMessagePopup (string.Format (LanguageManager.instance.getText (LanguageManager.TEXTKEY.teamEditScene_unlockedAlready), LanguageManager.instance.getText (LanguageManager.TEXTKEY._hero + (int)GetColosseumRewardByDayOfWeek ())), 2);
+		GM.showMessagePopup (string.Format (LanguageManager.instance.getText (LanguageManager.TEXTKEY.teamEditScene_unlockedAlready), LanguageManager.instance.getText (LanguageManager.TEXTKEY.className_newbie + (int)GetColosseumRewardByDayOfWeek ())), 2);
 		yield return new WaitForSeconds (2);
 	}
 
@@ -1405,10 +1405,10 @@ public class TeamEditScene : MonoBehaviour
 	}
 
 	IEnumerator coShowSummonScrollMax(int _index) {
-		GM.showMessagePopup (string.Format (LanguageManager.instance.getText (LanguageManager.TEXTKEY.teamEditScene_summonCardMax), LanguageManager.instance.getText (LanguageManager.TEXTKEY._hero + _index)), 4);
+		GM.showMessagePopup (string.Format (LanguageManager.instance.getText (LanguageManager.TEXTKEY.teamEditScene_summonCardMax), LanguageManager.instance.getText (LanguageManager.TEXTKEY.className_newbie + _index)), 4);
 		yield return new WaitForSeconds (2);
 		txtPopupHeroSummoned_title.text = LanguageManager.instance.getText (LanguageManager.TEXTKEY.resultScene_popup_heroUnlocked);
-		txtPopupHeroSummoned_name.text = LanguageManager.instance.getText (LanguageManager.TEXTKEY._hero + _index);
+		txtPopupHeroSummoned_name.text = LanguageManager.instance.getText (LanguageManager.TEXTKEY.className_newbie + _index);
 		thumnailOffset = imgPopupHeroSummoned_hero.uvRect;
 		thumnailOffset.y = 1 - (_index + 1) * thumnailOffset.height;
 		imgPopupHeroSummoned_hero.uvRect = thumnailOffset;
@@ -1912,12 +1912,12 @@ public class TeamEditScene : MonoBehaviour
 
 	string getArtifactDescription (Player.ARTIFACT _artifact, int _levelAdd, bool _isDetailed)
 	{
-		Str.New (LanguageManager.instance.getText (LanguageManager.TEXTKEY._artKnockback + (int)_artifact));
+		Str.New (LanguageManager.instance.getText (LanguageManager.TEXTKEY.artifact_apostlesSword + (int)_artifact));
 		int _level = player.getArtifactLevel (_artifact) + _levelAdd;
 		Str.add (" Lv.", _level < 10 ? _level.ToString () : "max");
 
 		string _nameAndLevel = Str.get ();
-		string _desc = Str.New (" : ", LanguageManager.instance.getText (LanguageManager.TEXTKEY._artKnockback_desc + (int)_artifact));
+		string _desc = Str.New (" : ", LanguageManager.instance.getText (LanguageManager.TEXTKEY.artifact_detail_apostlesSword + (int)_artifact));
 		return Str.New (_nameAndLevel, _isDetailed ? _desc : string.Empty);
 	}
 
