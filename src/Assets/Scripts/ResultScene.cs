@@ -309,8 +309,7 @@ public class ResultScene : MonoBehaviour
     {
         if (_stage >= GM.lastLastStage)
         {
-            string _s = LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_popup_clear_0) + _stage.ToString() + LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_popup_clear_1);
-            txtPopClear.text = _s;
+            txtPopClear.text = LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_popup_clear_0) + _stage.ToString() + LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_popup_clear_1);
             popupClear.gameObject.SetActive(true);
             popupClear.Play("ui_popClear", 0, 0);
             popupClear.transform.SetAsLastSibling();
@@ -330,7 +329,7 @@ public class ResultScene : MonoBehaviour
 
             imgNewHeroOffset.y = 1f - (_newHeroId + 1) * imgNewHeroOffset.height;
             imgNewHero.uvRect = imgNewHeroOffset;
-            txtNewHero.text = LanguageManager.instance.getText((LanguageManager.TEXTKEY)(71 + _newHeroId));
+            txtNewHero.text = LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + _newHeroId);
             popupNewHero.gameObject.SetActive(true);
             popupNewHero.Play("ui_popNewHero", 0, 0);
             popupNewHero.transform.SetAsLastSibling();
@@ -363,7 +362,7 @@ public class ResultScene : MonoBehaviour
             {
                 _p = 0;
                 _id = (int) player.parents[i][0];
-                if (_id == 33)
+                if (_id == (int) Player.JOB.none)
                 {
                     ++_p;
                 }
@@ -381,7 +380,7 @@ public class ResultScene : MonoBehaviour
                 }
 
                 _id = (int) player.parents[i][1];
-                if (_id == 33)
+                if (_id == (int) Player.JOB.none)
                 {
                     _p += 10;
                 }
@@ -518,10 +517,10 @@ public class ResultScene : MonoBehaviour
         showSelectArtifact();
         yield return StartCoroutine(pickArtifact());
 
-        bool _isPickupNew = isThereThisArtifact(pickup);
+        bool _isPickupNew = isNotThereThisArtifact(pickup);
         if (_isPickupNew)
         {
-            bool _isSlotFull = isThereThisArtifact(Player.ARTIFACT.none);
+            bool _isSlotFull = isNotThereThisArtifact(Player.ARTIFACT.none);
             if (_isSlotFull)
             {
                 showTooManyArtifact();
@@ -674,7 +673,7 @@ public class ResultScene : MonoBehaviour
         SM.playSFX(SoundManager.SFX.click);
     }
 
-    bool isThereThisArtifact(Player.ARTIFACT _this)
+    bool isNotThereThisArtifact(Player.ARTIFACT _this)
     {
         bool _pass = true;
         for (int i = 0; i < player.artifactSlot; i++)
@@ -881,13 +880,13 @@ public class ResultScene : MonoBehaviour
 
     string getArtifactDescription(Player.ARTIFACT _artifact, int _levelAdd, bool _isDetailed = false)
     {
-        Str.New(LanguageManager.instance.getText((LanguageManager.TEXTKEY)(100 + (int)_artifact)));
+        Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifact_apostlesSword + (int)_artifact));
         int _level = getArtifactLevel(_artifact) + _levelAdd;
 
         Str.add(" Lv.", _level < 10 ? _level.ToString() : "max");
         string _result = Str.get();
 
-        string _detail = Str.New(" : ", LanguageManager.instance.getText((LanguageManager.TEXTKEY)(126 + (int)_artifact)));
+        string _detail = Str.New(" : ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifact_detail_apostlesSword + (int)_artifact));
         return Str.New(_result, _isDetailed ? _detail : string.Empty);
     }
 }

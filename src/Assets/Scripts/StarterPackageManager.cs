@@ -149,7 +149,7 @@ public class StarterPackageManager : MonoBehaviour {
         isPurchasedStarterPackages = new bool[3];
         loadIsPurchased();
 
-        isCheckedNeverShowPackage = loadStatInt("isCheckedNeverShowPackage", 0) == 1 ? true : false;
+        isCheckedNeverShowPackage = loadStatInt("isCheckedNeverShowPackage", 0) == 1;
     }
 
     private void loadPackageTimers() {
@@ -521,9 +521,9 @@ public class StarterPackageManager : MonoBehaviour {
 
         yield return StartCoroutine(pickArtifact());
 
-        bool _isPickupNew = isThereThisArtifact(pickup);
+        bool _isPickupNew = isNotThereThisArtifact(pickup);
         if (_isPickupNew) {
-            bool _isSlotFull = isThereThisArtifact(Player.ARTIFACT.none);
+            bool _isSlotFull = isNotThereThisArtifact(Player.ARTIFACT.none);
             if (_isSlotFull) {
                 showTooManyArtifact();
                 yield return new WaitForSeconds(popupDuration);
@@ -641,7 +641,7 @@ public class StarterPackageManager : MonoBehaviour {
         SoundManager.instance.playSFX(SoundManager.SFX.click);
     }
 
-    private bool isThereThisArtifact(Player.ARTIFACT _this) {
+    private bool isNotThereThisArtifact(Player.ARTIFACT _this) {
         bool rtn = true;
         for (int i=0;i< Player.instance.artifactSlot;i++) {
             if (_this == Player.instance.artifacts[i]) {
@@ -791,13 +791,13 @@ public class StarterPackageManager : MonoBehaviour {
     }
 
     private string getArtifactDescription(Player.ARTIFACT _artifact, int _levelAdd, bool _isDetailed) {
-        string temp1, temp2;
-        Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_artifactName + (int)_artifact));
+        string _nameAndLevel, _desc;
+        Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifact_apostlesSword + (int)_artifact));
         int lv = getArtifactLevel(_artifact) + _levelAdd;
         Str.add(" Lv.", (lv < 10 ? lv.ToString() : "max"));
-        temp1 = Str.get();
-        temp2 = Str.New(" : ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.resultScene_artifactDesc + (int)_artifact));
-        return Str.New(temp1, (_isDetailed ? temp2 : string.Empty));
+        _nameAndLevel = Str.get();
+        _desc = Str.New(" : ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.artifact_detail_apostlesSword + (int)_artifact));
+        return Str.New(_nameAndLevel, (_isDetailed ? _desc : string.Empty));
     }
 
     private void clearAllPopup() {
