@@ -75,7 +75,7 @@ namespace Tests
 
 		static string skillName(Monster.SKILL _skill)
 		{
-			return LanguageManager.instance.getText(LanguageManager.TEXTKEY.skill_00 + (int)_skill, LanguageManager.LANGUAGE.English);
+			return LanguageManager.instance.getText(LanguageManager.TEXTKEY.skillName_heal + (int)_skill, LanguageManager.LANGUAGE.English);
 		}
 
 		static float bossHp { get { return read<float>(monster, "hp") / read<float>(monster, "hpMax"); } }
@@ -257,7 +257,7 @@ namespace Tests
 			run("wait 3.5");
 			Assert.Contains("txtPopupColosseumResult_title: V I C T O R Y", screen);
 			Assert.Contains("txtPopupColosseumResult_count: x 15", screen);
-			string name = LanguageManager.instance.getText(LanguageManager.TEXTKEY._hero + hero);
+			string name = LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + hero);
 			run("wait 5");
 			Assert.Contains("You have collected all " + name + " cards!", screen);
 			run("wait 2");

@@ -121,7 +121,7 @@ public class ArtifactScene : MonoBehaviour
 			}
 			else
 			{
-				tempText.text = LanguageManager.instance.getText( LanguageManager.TEXTKEY.artifacts_names + (int)(player.artifacts[i]) );
+				tempText.text = LanguageManager.instance.getText( LanguageManager.TEXTKEY.artifact_apostlesSword + (int)(player.artifacts[i]) );
 			}
 		}
 	}
@@ -154,7 +154,7 @@ public class ArtifactScene : MonoBehaviour
 		}
 		else
 		{
-			Str.add(LanguageManager.instance.getText( LanguageManager.TEXTKEY.artifacts_data + (int)(player.artifacts[cursorId]) ));
+			Str.add(LanguageManager.instance.getText( LanguageManager.TEXTKEY.artifact_detail_apostlesSword + (int)(player.artifacts[cursorId]) ));
 			Str.add(LanguageManager.instance.getText( LanguageManager.TEXTKEY.artifactScene_level ));
 			int level = player.artifactLevels[cursorId];
 			if (level < 10)

@@ -72,6 +72,6 @@ public class EpilogueScene : MonoBehaviour
 
     private string getEndingByID( int _playerId )
     {
-        return LanguageManager.instance.getText( LanguageManager.TEXTKEY.ending_lily + _playerId );
+        return LanguageManager.instance.getText( LanguageManager.TEXTKEY.epilogue_script_newbie + _playerId );
     }
 }

@@ -208,16 +208,16 @@ public class HeroScene : MonoBehaviour
 				goDailyBonusPassed[i].SetActive(i <= player.dailyBonusStamp);
 			}
 			
-			var _g = dailyBonuses[player.dailyBonusStamp];
+			var _dia = dailyBonuses[player.dailyBonusStamp];
 			player.dailyBonusDate = dateTime.Date;
 			player.dailyBonusStamp++;
 			player.dailyBonusStamp = Mathf.Min(player.dailyBonusStamp, 27);
-			player.dia += _g;
+			player.dia += _dia;
 			player.saveEtc();
 			PlayerPrefs.Save();
 			updateResource();
 
-			txtDailyBonus.text = Str.New(new string[]{_g.ToString(), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_diaGet)});
+			txtDailyBonus.text = Str.New(new string[]{_dia.ToString(), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_diaGet)});
 		}
 		else if(player.dailyBonusDate != dateTime.Date)
 		{
@@ -230,16 +230,16 @@ public class HeroScene : MonoBehaviour
 				goDailyBonusPassed[i].SetActive(i <= player.dailyBonusStamp);
 			}
 			
-			var _g = dailyBonuses[player.dailyBonusStamp];
+			var _dia = dailyBonuses[player.dailyBonusStamp];
 			player.dailyBonusDate = dateTime.Date;
 			player.dailyBonusStamp++;
 			player.dailyBonusStamp = Mathf.Min(player.dailyBonusStamp, 27);					
-			player.dia += _g;
+			player.dia += _dia;
 			player.saveEtc();
 			PlayerPrefs.Save();
 			updateResource();		
 			
-			txtDailyBonus.text = Str.New(new string[]{_g.ToString(), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_diaGet)});
+			txtDailyBonus.text = Str.New(new string[]{_dia.ToString(), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_diaGet)});
 		}
 		else 
 		{
@@ -326,8 +326,8 @@ public class HeroScene : MonoBehaviour
 	
 	public void onUnlock()
 	{
-		var _v = player.unlockStages[cursorId] == player.unlockState_dia ? 35 : 70;
-		GM.showDiaPayPopup(_v, 0f, 0f, 0, 0, cursorId);
+		var _dia = player.unlockStages[cursorId] == player.unlockState_dia ? 35 : 70;
+		GM.showDiaPayPopup(_dia, 0f, 0f, 0, 0, cursorId);
 		SM.playSFX(SoundManager.SFX.error);
 	}
 	
@@ -381,12 +381,12 @@ public class HeroScene : MonoBehaviour
 	public void updateDetail()
 	{
 		Str.clear();
-		Str.add(new string[]{LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + cursorId))});
+		Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + cursorId)});
 		Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.heroScene_heroRating), player.heroRating[cursorId].ToString()});		
 		
 		Str.add(new string[]{"\n", LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_skill)});
-		Str.add(new string[]{LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.skill_melee + (int)player.skill_1))});
-		if(player.skill_2 != Player.SKILL.none) Str.add(new string[]{" / ", LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.skill_melee + (int)player.skill_2))});
+		Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.skillName_heal + (int)player.skill_1)});
+		if(player.skill_2 != Player.SKILL.none) Str.add(new string[]{" / ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.skillName_heal + (int)player.skill_2)});
 		
 		if(player.IsUnlockeds[cursorId])
 		{
@@ -404,10 +404,10 @@ public class HeroScene : MonoBehaviour
 				string.Format(
 					LanguageManager.instance.getText(
 						GM.summonScrolls[cursorId] <= 1 
-						? LanguageManager.TEXTKEY.heroScene_summonScroll
-						: LanguageManager.TEXTKEY.heroScene_summonScrolls
+						? LanguageManager.TEXTKEY.heroScene_unsummonedHero
+						: LanguageManager.TEXTKEY.heroScene_unsummonedHero_plurality
 					)
-					, LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_name_0 + cursorId)
+					, LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + cursorId)
 					, GM.summonScrolls[cursorId]
 				)
 			});
@@ -423,15 +423,15 @@ public class HeroScene : MonoBehaviour
 				Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_locked_0), 
 														player.unlockStages[(int)player.parents[cursorId][0]].ToString(), 
 														LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_locked_1)});
-				Str.add(new string[]{"\n     ", LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + (int)player.parents[cursorId][0]))});
+				Str.add(new string[]{"\n     ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + (int)player.parents[cursorId][0])});
 			}
 			else
 			{
 				Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_locked_0), 
 														player.unlockStages[(int)player.parents[cursorId][0]].ToString(), 
 														LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_locked_1)});
-				Str.add(new string[]{"\n     " + LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + (int)player.parents[cursorId][0]))});
-				Str.add(new string[]{"\n     " + LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + (int)player.parents[cursorId][1]))});
+				Str.add(new string[]{"\n     " + LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + (int)player.parents[cursorId][0])});
+				Str.add(new string[]{"\n     " + LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + (int)player.parents[cursorId][1])});
 			}		
 			Str.add(new string[]{LanguageManager.instance.getText(LanguageManager.TEXTKEY.hero_detail_locked_2)});
 		}
@@ -475,11 +475,11 @@ public class HeroScene : MonoBehaviour
 			&&
 				player.IsUnlockeds[i] == true)
 			{
-				tempText.text = Str.New(new string[]{"! ", LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + i))});
+				tempText.text = Str.New(new string[]{"! ", LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + i)});
 			}
 			else
 			{
-				tempText.text = LanguageManager.instance.getText((LanguageManager.TEXTKEY)(LanguageManager.TEXTKEY.hero_name_0 + i));
+				tempText.text = LanguageManager.instance.getText(LanguageManager.TEXTKEY.className_newbie + i);
 			}
 		}
 	}
@@ -501,11 +501,11 @@ public class HeroScene : MonoBehaviour
 	
 	int getArtifactCount()
 	{
-		int _i = 0;
+		int _count = 0;
 		for(int i=0;i<player.artifactSlot;i++)
 		{
-			if(player.artifacts[i] != Player.ARTIFACT.none) _i ++;
+			if(player.artifacts[i] != Player.ARTIFACT.none) _count ++;
 		}
-		return _i;
+		return _count;
 	}
 }

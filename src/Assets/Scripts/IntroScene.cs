@@ -76,7 +76,7 @@ public class IntroScene : MonoBehaviour
 		yield return new WaitForSeconds(typeDelays[_d][4] * (isHold_start ? 0.2f : 1));
 		
 		Str.clear();
-		letterString = LanguageManager.instance.getText(LanguageManager.TEXTKEY.intro_begin + page);
+		letterString = LanguageManager.instance.getText(LanguageManager.TEXTKEY.intro_script_0 + page);
 		for(int i=0;i<letterString.Length;i++)
 		{			
 			var _l = letterString[i].ToString();
@@ -129,7 +129,7 @@ public class IntroScene : MonoBehaviour
 		
 		yield return new WaitForSeconds(typeDelays[_d][4] * (isHold_start ? 0.2f : 1));
 		
-		letterString = LanguageManager.instance.getText(LanguageManager.TEXTKEY.intro_begin + page);
+		letterString = LanguageManager.instance.getText(LanguageManager.TEXTKEY.intro_script_0 + page);
 		letters[_id].text = letterString;
 		
 		yield return new WaitForSeconds(typeDelays[_d][5] * (isHold_start ? 0.2f : 1));
