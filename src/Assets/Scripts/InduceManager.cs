@@ -40,12 +40,12 @@ public class InduceManager : MonoBehaviour
     //인덕션
     public IEnumerator checkInduce(bool _isHeroUnlocked)
     {
-        float _b = Mathf.Round(Monster.instance.calculateRewardBounty(GameManager.instance.lastStage)) * 10f;
+        float _bounty = Mathf.Round(Monster.instance.calculateRewardBounty(GameManager.instance.lastStage)) * 10f;
 
         print("check induce 1");
         if (GameManager.instance.lastStage > 5 && !Player.instance.isPassedInduce_1)
         {
-            showPopup(1, LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_title), Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_message_1), GameManager.instance.numString(_b), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_message_2)), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_btnYes), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_btnNo), _b);
+            showPopup(1, LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_title), Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_message_1), GameManager.instance.numString(_bounty), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_message_2)), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_btnYes), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_isItFun_btnNo), _bounty);
         }
 
         while(isShowingPopup)
@@ -72,7 +72,7 @@ public class InduceManager : MonoBehaviour
         print("check induce 4");
         if(GameManager.instance.lastStage > 20 && !Player.instance.isPassedInduce_4)
         {
-            showPopup(4, LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_title), Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_message_1), GameManager.instance.numString(_b), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_message_2)), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_btnYes), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_btnNo), _b);
+            showPopup(4, LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_title), Str.New(LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_message_1), GameManager.instance.numString(_bounty), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_message_2)), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_btnYes), LanguageManager.instance.getText(LanguageManager.TEXTKEY.popup_induce_introduce_btnNo), _bounty);
         }
     }
 

@@ -153,8 +153,7 @@ public class PlayerStats
 		_settings.XmlResolver = null;
 		using( XmlReader _reader = XmlReader.Create( new StringReader(_xmlString), _settings ) )
 		{
-			object _object = _serializer.Deserialize( _reader );
-			return (PlayerStats)_object;
+			return (PlayerStats)_serializer.Deserialize( _reader );
 		}
 	}
 

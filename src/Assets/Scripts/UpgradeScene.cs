@@ -552,8 +552,7 @@ public class UpgradeScene : MonoBehaviour
                 //DIA 보상
                 if (GM.diaChargeGapSec > diaCooltime)
                 {
-                    int therandom = UnityEngine.Random.Range(0, 3) * 2 + 1;
-                    adDia = therandom;
+                    adDia = UnityEngine.Random.Range(0, 3) * 2 + 1;
                     player.dia += adDia;
 
                     GM.initLastDiaChargeTime();
