@@ -155,7 +155,7 @@ public class Player : MonoBehaviour
         colosseum,
         raid,
 
-        none, challenge = classic
+        none
     }
 
     private enum ATTACK_TYPE
@@ -1024,7 +1024,7 @@ public class Player : MonoBehaviour
 
     public void loadPlayerStat()
     {
-        bool[] temp_obj0 = new bool[20];
+        bool[] loadedStageClears = new bool[20];
 
         for (int chrId = 0; chrId < heroCount; chrId++)
         {
@@ -1041,42 +1041,42 @@ public class Player : MonoBehaviour
             {
                 if (loadStatInt("stageClears_" + chrId + "_" + ii, 0) == 1)
                 {
-                    temp_obj0[ii] = true;
+                    loadedStageClears[ii] = true;
 
                     if (((ii + 1) * 10 + 1) > saveStats[chrId].lastStage)
                     {
-                        temp_obj0[ii] = false;
+                        loadedStageClears[ii] = false;
                         PlayerPrefs.SetInt("stageClears_" + chrId + "_" + ii, 0);
                     }
                 }
                 else
                 {
-                    temp_obj0[ii] = false;
+                    loadedStageClears[ii] = false;
                 }
             }
 
             saveStats[chrId].stageClears = new bool[]
             {
-                temp_obj0[0],
-                temp_obj0[1],
-                temp_obj0[2],
-                temp_obj0[3],
-                temp_obj0[4],
-                temp_obj0[5],
-                temp_obj0[6],
-                temp_obj0[7],
-                temp_obj0[8],
-                temp_obj0[9],
-                temp_obj0[10],
-                temp_obj0[11],
-                temp_obj0[12],
-                temp_obj0[13],
-                temp_obj0[14],
-                temp_obj0[15],
-                temp_obj0[16],
-                temp_obj0[17],
-                temp_obj0[18],
-                temp_obj0[19]
+                loadedStageClears[0],
+                loadedStageClears[1],
+                loadedStageClears[2],
+                loadedStageClears[3],
+                loadedStageClears[4],
+                loadedStageClears[5],
+                loadedStageClears[6],
+                loadedStageClears[7],
+                loadedStageClears[8],
+                loadedStageClears[9],
+                loadedStageClears[10],
+                loadedStageClears[11],
+                loadedStageClears[12],
+                loadedStageClears[13],
+                loadedStageClears[14],
+                loadedStageClears[15],
+                loadedStageClears[16],
+                loadedStageClears[17],
+                loadedStageClears[18],
+                loadedStageClears[19]
             };
         }
 
@@ -1086,7 +1086,7 @@ public class Player : MonoBehaviour
         IsUnlockeds = new bool[parents.Length];
         for (int chrId = 0; chrId < IsUnlockeds.Length; chrId++)
         {
-            IsUnlockeds[chrId] = loadStatInt("isUnlockeds_" + chrId, 0) == 1 ? true : false;
+            IsUnlockeds[chrId] = loadStatInt("isUnlockeds_" + chrId, 0) == 1;
         }
 
         IsUnlockeds[0] = true;
@@ -1132,12 +1132,12 @@ public class Player : MonoBehaviour
         tutorialPlayeds = new bool[5];
         for (int i = 0; i < tutorialPlayeds.Length; i++)
         {
-            tutorialPlayeds[i] = loadStatInt("tutorialPlayed_" + i, 0) == 1 ? true : false;
+            tutorialPlayeds[i] = loadStatInt("tutorialPlayed_" + i, 0) == 1;
         }
 
-        isServiced_106 = loadStatInt("isServiced_106", 1, false) == 1 ? true : false;
-        isServiced_108_hero = loadStatInt("isServiced_108_hero", 1, false) == 1 ? true : false;
-        isServiced_108_slot = loadStatInt("isServiced_108_slot", 1, false) == 1 ? true : false;
+        isServiced_106 = loadStatInt("isServiced_106", 1, false) == 1;
+        isServiced_108_hero = loadStatInt("isServiced_108_hero", 1, false) == 1;
+        isServiced_108_slot = loadStatInt("isServiced_108_slot", 1, false) == 1;
 
         dia = loadStatInt("dia", 0);
         heart = loadStatInt("heart", 0);
@@ -1204,10 +1204,10 @@ public class Player : MonoBehaviour
         }
 
         isPurchasedUnlimitedHearts = loadStatInt("isPurchasedUnlimitedHearts", 0) == 1 ? true : false;
-        isBgmOn = loadStatInt("isBgmOn", 1, false) == 1 ? true : false;
-        isSfxOn = loadStatInt("isSfxOn", 1, false) == 1 ? true : false;
-        isVibrationOn = loadStatInt("isVibrationOn", 1, false) == 1 ? true : false;
-        isNotificationOn = loadStatInt("isNotificationOn", 1, false) == 1 ? true : false;
+        isBgmOn = loadStatInt("isBgmOn", 1, false) == 1;
+        isSfxOn = loadStatInt("isSfxOn", 1, false) == 1;
+        isVibrationOn = loadStatInt("isVibrationOn", 1, false) == 1;
+        isNotificationOn = loadStatInt("isNotificationOn", 1, false) == 1;
 
         string temp_string = PlayerPrefs.GetString("lastHeartChargeTime");
         if (string.IsNullOrEmpty(temp_string))
@@ -1241,12 +1241,12 @@ public class Player : MonoBehaviour
         }
         lastAdChargeTime = DateTime.ParseExact(temp_string, "MM/dd/yyyy HH:mm:ss", null);
 
-        isVideoAdFirstWatched = loadStatInt("isVideoAdFirstWatched", 0) == 1 ? true : false;
+        isVideoAdFirstWatched = loadStatInt("isVideoAdFirstWatched", 0) == 1;
 
-        isPassedInduce_1 = loadStatInt("isPassedInduce_1", 0) == 1 ? true : false;
-        isPassedInduce_2 = loadStatInt("isPassedInduce_2", 0) == 1 ? true : false;
-        isPassedInduce_3 = loadStatInt("isPassedInduce_3", 0) == 1 ? true : false;
-        isPassedInduce_4 = loadStatInt("isPassedInduce_4", 0) == 1 ? true : false;
+        isPassedInduce_1 = loadStatInt("isPassedInduce_1", 0) == 1;
+        isPassedInduce_2 = loadStatInt("isPassedInduce_2", 0) == 1;
+        isPassedInduce_3 = loadStatInt("isPassedInduce_3", 0) == 1;
+        isPassedInduce_4 = loadStatInt("isPassedInduce_4", 0) == 1;
 
         long temp_long = Convert.ToInt64(PlayerPrefs.GetString("dailyBonusDate", "0"));
         if (temp_long == 0)
@@ -1440,7 +1440,7 @@ public class Player : MonoBehaviour
         for (int i = 0; i < artifactSlotMax; i++)
         {
             PlayerPrefs.SetInt("artifacts_" + i, (int)artifacts[i]);
-            PlayerPrefs.SetInt("artifactLevels_" + i, (int)artifactLevels[i]);
+            PlayerPrefs.SetInt("artifactLevels_" + i, artifactLevels[i]);
         }
 
         PlayerPrefs.SetInt("artifactSlot", artifactSlot);
@@ -1882,7 +1882,7 @@ public class Player : MonoBehaviour
 
     private IEnumerator coResetSkillTimer_1()
     {
-        skillIcon_1.Play("skillIcon_charge", 0, ((float)cooltimes[(int)skill_1] - skillTimer_1) / cooltimes[(int)skill_1]);
+        skillIcon_1.Play("skillIcon_charge", 0, (cooltimes[(int)skill_1] - skillTimer_1) / cooltimes[(int)skill_1]);
         skillIcon_1.speed = 1f / cooltimes[(int)skill_1];
 
         yield return new WaitForSeconds(skillTimer_1);
@@ -1893,7 +1893,7 @@ public class Player : MonoBehaviour
 
     private IEnumerator coResetSkillTimer_2()
     {
-        skillIcon_2.Play("skillIcon_charge", 0, ((float)cooltimes[(int)skill_2] - skillTimer_2) / cooltimes[(int)skill_2]);
+        skillIcon_2.Play("skillIcon_charge", 0, (cooltimes[(int)skill_2] - skillTimer_2) / cooltimes[(int)skill_2]);
         skillIcon_2.speed = 1f / cooltimes[(int)skill_2];
 
         yield return new WaitForSeconds(skillTimer_2);
@@ -1910,18 +1910,16 @@ public class Player : MonoBehaviour
         float hp1 = hp0 * GM.upgradeScale_hp(lv);
 
         float hp2 = baseStats[_playerId].upgrade_hp;
-        float hp3 = hp1 * hp2;
 
-        return hp3;
+        return hp1 * hp2;
     }
 
     private float getRegen(int _playerId)
     {
         int regenLv = saveStats[_playerId].lv_regen - 1;
         float regen0 = baseStats[_playerId].upgrade_regen;
-        float regen3 = regenLv * regen0 * 2;
 
-        return regen3;
+        return regenLv * regen0 * 2;
     }
 
     private void updateBattleTeamGraphic()
@@ -2534,12 +2532,12 @@ public class Player : MonoBehaviour
         }
         else
         {
-            int textkeyMin = (int)LanguageManager.TEXTKEY.resultScene_tip_nomal_0;
-            int textkeyMax = (int)LanguageManager.TEXTKEY.resultScene_tip_nomal_1;
+            int textkeyMin = (int)LanguageManager.TEXTKEY.resultScene_tip_watchAds;
+            int textkeyMax = (int)LanguageManager.TEXTKEY.resultScene_tip_diaForBounty;
 
             int textkey = UnityEngine.Random.Range(textkeyMin, textkeyMax + 1);
 
-            if (textkey == (int)LanguageManager.TEXTKEY.resultScene_tip_nomal_0 || textkey == (int)LanguageManager.TEXTKEY.resultScene_tip_nomal_1 - 1)
+            if (textkey == (int)LanguageManager.TEXTKEY.resultScene_tip_watchAds || textkey == (int)LanguageManager.TEXTKEY.resultScene_tip_diaForBounty - 1)
             {
                 textkey += 1;
             }
@@ -2645,25 +2643,25 @@ public class Player : MonoBehaviour
         float resultDamage = UnityEngine.Random.Range(damage * 0.75f, damage * 1.25f);
         float resultMagicDamage = UnityEngine.Random.Range(magicDamage * 0.5f, magicDamage * 1.5f);
 
-        bool isPhysical = (_attackType != ATTACK_TYPE.attack);
+        bool isCounter = (_attackType != ATTACK_TYPE.attack);
         bool isCritical = isFirstCounter;
 
-        bool isPut = false;
+        bool isForced = false;
 
-        float wizardCri = criRate;
+        float resultCriRate = criRate;
 
         if (monster.isBoss)
         {
             resultDamage *= (1f + getArtifactLevel(ARTIFACT.WizardSword) * 0.1f);
-            wizardCri += getArtifactLevel(ARTIFACT.WizardGuntlet) * 2.5f;
+            resultCriRate += getArtifactLevel(ARTIFACT.WizardGuntlet) * 2.5f;
         }
         else
         {
             resultDamage *= (1f + getArtifactLevel(ARTIFACT.ApostleSword) * 0.1f);
-            wizardCri += getArtifactLevel(ARTIFACT.ApostleGuntlet) * 2.5f;
+            resultCriRate += getArtifactLevel(ARTIFACT.ApostleGuntlet) * 2.5f;
         }
 
-        if (UnityEngine.Random.Range(0, 99) < wizardCri ||
+        if (UnityEngine.Random.Range(0, 99) < resultCriRate ||
             isFirstCounter)
         {
             resultDamage *= 2;
@@ -2679,9 +2677,9 @@ public class Player : MonoBehaviour
 
         monster.getHit(resultDamage,
             resultMagicDamage,
-            isPhysical,
+            isCounter,
             isCritical,
-            isPut,
+            isForced,
             SKILL.attack,
             false);
 
@@ -2767,8 +2765,6 @@ public class Player : MonoBehaviour
             _damage *= 0.5f;
         }
 
-        float resultArmor = armor;
-
         if (monster.isBoss)
         {
             _damage *= (1f - getArtifactLevel(ARTIFACT.WizardArmor) * 0.05f);
@@ -2782,18 +2778,18 @@ public class Player : MonoBehaviour
 
         _damage = Mathf.Round(_damage);
 
-        float d0 = _damage;
+        float shownDamage = _damage;
 
         if (buff == 2)
         {
-            d0 /= 1.2f;
+            shownDamage /= 1.2f;
         }
 
-        float d01 = d0;
+        float takenDamage = shownDamage;
 
-        d01 /= (1f + getArtifactLevel(ARTIFACT.GiantHeart) * 0.1f);
+        takenDamage /= (1f + getArtifactLevel(ARTIFACT.GiantHeart) * 0.1f);
 
-        hp -= d01;
+        hp -= takenDamage;
         hp = Mathf.Max(hp, 0);
 
 
@@ -2819,7 +2815,7 @@ public class Player : MonoBehaviour
         SM.playSFX(SoundManager.SFX.critical);
         sprite.Play("chr_blink", 0, 0f);
 
-        FM.showFloatingText(GM.numString(d0), textPosX, textPosY, 2);
+        FM.showFloatingText(GM.numString(shownDamage), textPosX, textPosY, 2);
 
         SoundManager.instance.vibrate();
 
@@ -2865,12 +2861,6 @@ public class Player : MonoBehaviour
 
     private void useSkill(SKILL _skillId)
     {
-        float x1 = transform.position.x - 20;
-        float y1 = transform.position.y - 40;
-
-        float x2 = monster.transform.position.x - 20;
-        float y2 = monster.transform.position.y - 40;
-
         isTrickery = false;
 
         switch (_skillId)
@@ -3025,7 +3015,7 @@ public class Player : MonoBehaviour
                 break;
         }
 
-        FM.showFloatingText(LanguageManager.instance.getText((LanguageManager.TEXTKEY)(4 + (int)_skillId), LanguageManager.LANGUAGE.English), 0, -60, 1);
+        FM.showFloatingText(LanguageManager.instance.getText(LanguageManager.TEXTKEY.skillName_heal + (int)_skillId, LanguageManager.LANGUAGE.English), 0, -60, 1);
 
         skillUsageCount++;
     }
