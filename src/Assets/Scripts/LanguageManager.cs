@@ -611,13 +611,7 @@ public class LanguageManager : MonoBehaviour
 		teamEditScene_allHeroes,
 
 		dailyBonus_failed,
-		intro_begin = intro_script_0, skill_melee = skillName_heal, skill_00 = skillName_heal, _armorUp = skillName_heal,
-		hero_name_0 = className_newbie, _hero = className_newbie, hPet_name0 = className_newbie, ending_lily = epilogue_script_newbie, monster_name0 = monsterName_beastFlower,
-		artifacts_names = artifact_apostlesSword, resultScene_artifactName = artifact_apostlesSword, _artKnockback = artifact_apostlesSword,
-		artifacts_data = artifact_detail_apostlesSword, resultScene_artifactDesc = artifact_detail_apostlesSword, _artKnockback_desc = artifact_detail_apostlesSword,
-		heroScene_summonScroll = heroScene_unsummonedHero, heroScene_summonScrolls = heroScene_unsummonedHero_plurality,
-		package_1_items = package_detail_1, package_2_items = package_detail_2, package_3_items = package_detail_3,
-		resultScene_tip_nomal_0 = resultScene_tip_watchAds, resultScene_tip_nomal_1 = resultScene_tip_diaForBounty
+		package_1_items = package_detail_1, package_2_items = package_detail_2, package_3_items = package_detail_3
 	}
 
 	private string[][] texts = new string[][]
@@ -848,32 +842,32 @@ public class LanguageManager : MonoBehaviour
 		}
 
 
-		var texts = GameObject.Find ("Canvas").GetComponentsInChildren<Text> (true);
-		for (var i = 0; i < texts.Length; i++)
+		var canvasTexts = GameObject.Find ("Canvas").GetComponentsInChildren<Text> (true);
+		for (var i = 0; i < canvasTexts.Length; i++)
 		{
-			if (texts [i].name != "creditText" && texts [i].name != "floatingText" && texts [i].name != "statRate" && !texts [i].name.Contains ("nt_"))
+			if (canvasTexts [i].name != "creditText" && canvasTexts [i].name != "floatingText" && canvasTexts [i].name != "statRate" && !canvasTexts [i].name.Contains ("nt_"))
 			{
 				// set font
-				texts [i].font = fonts [(int) language];
+				canvasTexts [i].font = fonts [(int) language];
 
 				if (language == LANGUAGE.Taiwanese)
-					setFontProperties (texts [i], 1, .6f);
+					setFontProperties (canvasTexts [i], 1, .6f);
 				else if (language == LANGUAGE.German)
-					setFontProperties (texts [i], .875f, 1.2f);
+					setFontProperties (canvasTexts [i], .875f, 1.2f);
 				else if (language == LANGUAGE.Portuguese)
-					setFontProperties (texts [i], 1, 1);
+					setFontProperties (canvasTexts [i], 1, 1);
 				else if (language == LANGUAGE.Russian)
-					setFontProperties (texts [i], .875f, 1.4f);
+					setFontProperties (canvasTexts [i], .875f, 1.4f);
 				else if (language == LANGUAGE.Thai)
-					setFontProperties (texts [i], 1.5f, 1.2f, -10);
+					setFontProperties (canvasTexts [i], 1.5f, 1.2f, -10);
 				else if (language == LANGUAGE.Spanish)
-					setFontProperties (texts [i], .875f, 1.2f);
+					setFontProperties (canvasTexts [i], .875f, 1.2f);
 				else if (language == LANGUAGE.French)
-					setFontProperties (texts [i], .875f, 1.2f);
+					setFontProperties (canvasTexts [i], .875f, 1.2f);
 				else if (language == LANGUAGE.Polish)
-					setFontProperties (texts [i], .875f, 1.2f);
+					setFontProperties (canvasTexts [i], .875f, 1.2f);
 				else if (language == LANGUAGE.Japanese)
-					setFontProperties (texts [i], .875f, 1.2f);
+					setFontProperties (canvasTexts [i], .875f, 1.2f);
 			}
 		}
 
@@ -905,7 +899,6 @@ public class LanguageManager : MonoBehaviour
 					setFontProperties (battleTexts [i], .875f, 1.2f);
 			}
 		}
-		texts = null;
 
 
 		initUiText ();
@@ -928,7 +921,6 @@ public class LanguageManager : MonoBehaviour
 		ui_logo_title_0.text = getText (TEXTKEY.logoScene_title);
 		ui_logo_title_1.text = getText (TEXTKEY.logoScene_title);
 		ui_logo_title_2.text = getText (TEXTKEY.logoScene_title);
-		ui_logo_start.text = getText (TEXTKEY.logoScene_button_start);
 		ui_logo_start.text = getText (TEXTKEY.titleScene_mode_classic);
 		ui_logo_colosseum.text = getText (TEXTKEY.titleScene_mode_colosseum);
 		ui_logo_raid.text = getText (TEXTKEY.titleScene_mode_raid);
