@@ -22,7 +22,6 @@ namespace Tests
 
 		static string text(object _o, string _name) { return member<UnityEngine.UI.Text>(_o, _name).text; }
 
-		// step 1
 		[Fact]
 		public void HeroSelectShowsHeroesAndWhatUnlocksTheLockedOnes()
 		{
@@ -67,7 +66,7 @@ namespace Tests
 			noErrors();
 		}
 
-		// step 2: a server on this machine tells the date
+		// a server on this machine tells the date
 		[Fact]
 		public void DailyBonusGivesTheStampsGemsOncePerDayAndNothingWithoutServer()
 		{
@@ -115,7 +114,6 @@ namespace Tests
 			noErrors();
 		}
 
-		// step 3
 		[Fact]
 		public void ArtifactsShowNameDescriptionLevelAndTheNextSlotsPrice()
 		{
@@ -140,7 +138,7 @@ namespace Tests
 			noErrors();
 		}
 
-		// step 4 (buying an upgrade and paying gems for credits: EconomyTests)
+		// buying an upgrade and paying gems for credits: EconomyTests
 		[Fact]
 		public void UpgradeRefusesAtTheMaximumAndScrollsRaiseTheMaximumOrTheLevel()
 		{
@@ -177,7 +175,6 @@ namespace Tests
 			noErrors();
 		}
 
-		// step 5
 		[Fact]
 		public void BattleTakesAHeartAndWithNoneAsksThreeGems()
 		{
@@ -296,7 +293,6 @@ namespace Tests
 			}
 		}
 
-		// step 6
 		[Fact]
 		public void BattleShowsTheMonsterHoldsOnTutorialsAndAKillGivesCreditsAndTheNextLevel()
 		{
@@ -529,7 +525,6 @@ namespace Tests
 			}
 		}
 
-		// step 7
 		[Fact]
 		public void ClearingStageTenUnlocksHeroesAndAnArtifactAndTheResultIsSaved()
 		{
@@ -689,7 +684,6 @@ namespace Tests
 			noErrors();
 		}
 
-		// step 8
 		[Fact]
 		public void ClearingStageFortyShowsTheEndingThenTheCreditsThenTheResult()
 		{
