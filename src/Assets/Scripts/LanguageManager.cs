@@ -617,7 +617,7 @@ public class LanguageManager : MonoBehaviour
 	private string[][] texts = new string[][]
 	{
 		// English
-		Language_0_English.strings,
+		Language_0_Enlgish.strings,
 
 		// Korean
 		Language_1_Korean.strings,

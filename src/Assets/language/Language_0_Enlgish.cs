@@ -1,6 +1,6 @@
-public class Language_0_English {
+public class Language_0_Enlgish {
 
-	public Language_0_English() {
+	public Language_0_Enlgish() {
 		//ctor
 	}
 
